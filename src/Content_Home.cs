@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Content_Home : IContent {
+
+	public override void OnShow()
+	{
+	}
+
+	public override void OnHide()
+	{
+	}
+}

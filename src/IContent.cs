@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class IContent : MonoBehaviour {
+
+	public virtual void OnShow()
+	{
+		
+	}
+	
+	public virtual void OnHide()
+	{
+		
+	}
+
+}

@@ -1,0 +1,139 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Static item description: display name, description, class and stacking limits.
+/// </summary>
+public class ItemInfo
+{
+	public string Name;
+	public string Desc;
+
+	public ItemClass Class;
+
+	public bool isNonStackable;
+	public int maxStack;
+
+	public ItemInfo(string name, string desc, ItemClass itemClass, bool _isNonStackable, int _maxStack)
+	{
+		Name = name;
+		Desc = desc;
+		Class = itemClass;
+
+		isNonStackable = _isNonStackable;
+		maxStack = _maxStack;
+	}
+}
+
+
+
+public class System_Items : ISystem
+{
+
+    #region GLOBAL_DATA
+	/// <summary>
+	/// Indexed by the ItemType value, sized by the number of enum names; this assumes the enum
+	/// values run from 0 without gaps. Entries for types not set in Load stay null.
+	/// </summary>
+	public static ItemInfo[] ItemInfos = new ItemInfo[Enum.GetValues(typeof(ItemType)).Length];
+
+	public static System_Items singleton;
+	#endregion
+
+    #region LOAD
+
+	public override void Load()
+	{
+		base.Load();
+
+		#region SET_ITEMS_DESC
+
+		// isNonStackable true with maxStack 1 marks gear; consumables and materials stack up to
+		// their maxStack.
+		SetItemDesc(ItemType.WP_Makarov, new ItemInfo("Pistol", string.Empty, ItemClass.Gun, true, 1));
+		SetItemDesc(ItemType.WP_Ak47, new ItemInfo("AKM", string.Empty, ItemClass.Gun, true, 1));
+
+		SetItemDesc(ItemType.WP_Revolver, new ItemInfo("Revolver", string.Empty, ItemClass.Gun, true, 1));
+		SetItemDesc(ItemType.WP_HeavyMachineGun, new ItemInfo("Machine Gun", string.Empty, ItemClass.Gun, true, 1));
+		SetItemDesc(ItemType.WP_G36, new ItemInfo("GKM", string.Empty, ItemClass.Gun, true, 1));
+
+		SetItemDesc(ItemType.Grenade, new ItemInfo("Grenade", string.Empty, ItemClass.Throwable, false, 6));
+
+		SetItemDesc(ItemType.Crowbar, new ItemInfo("Crowbar", string.Empty, ItemClass.MeleeWeapon, true, 1));
+		SetItemDesc(ItemType.Axe, new ItemInfo("Axe", string.Empty, ItemClass.MeleeWeapon, true, 1));
+		SetItemDesc(ItemType.Hammer, new ItemInfo("Hammer", string.Empty, ItemClass.MeleeWeapon, true, 1));
+
+
+		SetItemDesc(ItemType.Adrenaline, new ItemInfo("Adrenaline", "Use to regenerate health and energy", ItemClass.Consumable, false, 10));
+		SetItemDesc(ItemType.Pills, new ItemInfo("Pills", "Use to regenerate health and energy", ItemClass.Consumable, false, 10));
+
+		SetItemDesc(ItemType.Bandage, new ItemInfo("Bandage", "Use to regenerate health", ItemClass.Consumable, false, 5));
+		SetItemDesc(ItemType.FirstAidKit, new ItemInfo("FirstAidKit", "Use to regenerate health", ItemClass.Consumable, false, 5));
+
+		SetItemDesc(ItemType.BottleOfWater, new ItemInfo("Bottle of water", "Use to regenerate health and energy", ItemClass.Consumable, false, 5));
+		SetItemDesc(ItemType.EnergyDrink, new ItemInfo("Energy Drink", "Use to regenerate health and energy", ItemClass.Consumable, false, 5));
+		SetItemDesc(ItemType.ColaDrink, new ItemInfo("Cola Drink", "Use to regenerate health and energy", ItemClass.Consumable, false, 5));
+
+		SetItemDesc(ItemType.Potato, new ItemInfo("Potato", string.Empty, ItemClass.Consumable, false, 5));
+		SetItemDesc(ItemType.Fish, new ItemInfo("Fish", string.Empty, ItemClass.Consumable, false, 5));
+
+
+		SetItemDesc(ItemType.Plank, new ItemInfo("Plank", "Useful for crafting new items", ItemClass.Standard, false, 20));
+		SetItemDesc(ItemType.Scrap, new ItemInfo("Scrap", "Useful for crafting new items", ItemClass.Standard, false, 20));
+
+
+		SetItemDesc(ItemType.Vest1, new ItemInfo("Vest", string.Empty, ItemClass.Vest, true, 1));
+
+		SetItemDesc(ItemType.Helmet_M88, new ItemInfo("Assault Helmet", "Protects your head", ItemClass.Helmet, true, 1));
+		SetItemDesc(ItemType.Helmet_rx7gp, new ItemInfo("Biker Helmet", "Protects your head", ItemClass.Helmet, true, 1));
+		SetItemDesc(ItemType.Helmet_Stanhelm, new ItemInfo("War Helmet", "Protects your head", ItemClass.Helmet, true, 1));
+		SetItemDesc(ItemType.Helmet_AmericanFootball, new ItemInfo("Helmet American Football", "Protects your head", ItemClass.Helmet, true, 1));
+		SetItemDesc(ItemType.Helmet_Barbute, new ItemInfo("Barbute Helmet", "Protects your head", ItemClass.Helmet, true, 1));
+		SetItemDesc(ItemType.Helmet_Spartan, new ItemInfo("Spartan Helmet", "Protects your head", ItemClass.Helmet, true, 1));
+		SetItemDesc(ItemType.Helmet_Bust, new ItemInfo("Bust Helmet", "Protects your head", ItemClass.Helmet, true, 1));
+
+
+		SetItemDesc(ItemType.Ammo_9mm, new ItemInfo("Ammo", "Desc", ItemClass.Ammo, false, 100));
+		SetItemDesc(ItemType.Ammo2, new ItemInfo("Ammo 2", "Desc", ItemClass.Ammo, false, 100));
+		SetItemDesc(ItemType.Ammo3, new ItemInfo("Ammo 3", "Desc", ItemClass.Ammo, false, 100));
+
+
+		SetItemDesc(ItemType.Zone, new ItemInfo("Zone", string.Empty, ItemClass.Standard, true, 1));
+
+		#endregion
+
+		// singleton is set only after the table is filled, so callers never see it half built.
+		singleton = this;
+	}
+
+	public override void Unload()
+	{
+		base.Unload();
+		singleton = null;
+	}
+	#endregion
+
+    #region PUBLIC_FUNCS
+	/// <summary>
+	/// Returns null for out-of-range values and for types never registered. Negative values are not
+	/// checked.
+	/// </summary>
+	public ItemInfo GetItemInfo(ItemType item)
+	{
+		if((int)item < ItemInfos.Length)
+		{
+			return ItemInfos[(int)item];
+		}
+
+		return null;
+	}
+    #endregion
+
+    #region PRIVATE_FUNCS
+	void SetItemDesc(ItemType itemType, ItemInfo desc)
+	{
+		ItemInfos[(int)itemType] = desc;
+	}
+    #endregion
+
+}

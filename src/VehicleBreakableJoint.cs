@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class VehicleBreakableJoint : MonoBehaviour {
+    
+    private Transform originalParent;
+    
+    /// <summary>
+    /// The collider is disabled on start, and the joint gets a finite break force only after one
+    /// second, so parts do not snap off while the vehicle settles at spawn.
+    /// </summary>
+    void Start()
+    {
+        Invoke("EnableBreaking", 1f);
+        Collider col = GetComponent<Collider>();
+        col.enabled = false;
+    }
+
+    public void EnableBreaking()
+    {
+        HingeJoint joint = GetComponent<HingeJoint>();
+        joint.breakForce = 1500f;
+    }
+    
+    void Update()
+    {
+    }
+
+    /// <summary>
+    /// Unparenting lets the broken part fall freely instead of following the vehicle transform.
+    /// </summary>
+    void OnJointBreak(float breakForce)
+    {
+        Core.DebugLog("OnJointBreak: Force " + breakForce + " on obj " + gameObject.name + "!");
+        originalParent = transform.parent;
+        transform.SetParent(null);
+    }
+}
