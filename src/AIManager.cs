@@ -206,7 +206,7 @@ public class AIManager : MonoBehaviour
 	
 	public void refreshPlayerCounts()
 	{
-		if (NetGame.state != NetState.inGame)
+		if (NetGame.state != NetGameState.Disconnected)
 			return;
 		
 		int alive = Character.countAlives();

@@ -97,7 +97,7 @@ public class CharacterAI : MonoBehaviour
 		if (ch.nextWeapon != null)
 			return;
 	
-		WeaponDef deagle = WeaponManager.Singleton.instanceWeaponForId(WeaponManager.Singleton.getRandomGunId());
+		Weapon deagle = WeaponManager.Singleton.instanceWeaponForId(WeaponManager.Singleton.getRandomGunId());
 		ch.setNextWeapon(deagle);
 	}
 	

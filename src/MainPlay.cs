@@ -15,7 +15,7 @@ public class MainPlay : MonoBehaviour
 
     void updateAirdropTimer()
     {
-        if (NetGame.state != GameState.Work)
+        if (NetGame.state != NetGameState.Disconnected)
             return;
 
         timeUntilNextAirDrop -= Time.deltaTime * aidropTuneSpeedScale;
@@ -108,7 +108,7 @@ public class MainPlay : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (NetGame.state == GameState.Work)
+        if (NetGame.state == NetGameState.Disconnected)
         {
             updateOfflineGameLogic();
         }

@@ -72,8 +72,8 @@ public class PlayerVehicleController : MonoBehaviour
             {
                 // When the input controller exists, its move actions replace the keyboard throttle
                 // and steering, but the handbrake still comes from Space.
-                _vehicle.controlVertical = System_InputController.actionMoveX.value;
-                _vehicle.controlHorizontal = System_InputController.actionMoveY.value;
+                _vehicle.controlVertical = System_InputController.actionMoveY.value;
+                _vehicle.controlHorizontal = System_InputController.actionMoveX.value;
 
             }
             else

@@ -9,7 +9,7 @@ public class System_InputController : ISystem, IActionInputListener, IListener_S
 
 	public static System_InputController singleton;
 
-	public static ISystem.SystemGroup __group = ISystem.SystemGroup.Game;
+	public static SystemGroup __group = SystemGroup.Game;
     
 	public static InputAction actionMoveX;
 	public static InputAction actionMoveY;

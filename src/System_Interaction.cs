@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class System_Interaction : ISystem, IActionInputListener
 {
 
-	public static ISystem.SystemGroup __group = ISystem.SystemGroup.Game;
+	public static SystemGroup __group = SystemGroup.Game;
 
 	public static System_Interaction singleton;
 

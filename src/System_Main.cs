@@ -243,7 +243,7 @@ public class System_Main : ISystem
 
 	public static bool IsSinglePlayer()
 	{
-		if(NetGame.state == NetGame.State.SinglePlayer)
+		if(NetGame.state == NetGameState.Disconnected)
 		{
 			return true;
 		}

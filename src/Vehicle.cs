@@ -58,9 +58,28 @@ public class VehicleWheel
 	public bool IsRear { get { return (alignment & WheelAlignment.Rear) == WheelAlignment.Rear; } }
 }
 
-public class Vehicle : MonoBehaviour {
+public class Vehicle : MonoBehaviour, Interactionable {
     public Transform ped_frontseat;
     public Transform ped_backseat;
+
+    void Start()
+    {
+        if (System_Interaction.singleton != null)
+            System_Interaction.singleton.RegisterInteraction(this);
+    }
+
+    void OnDestroy()
+    {
+        if (System_Interaction.singleton != null)
+            System_Interaction.singleton.UnregisterInteraction(this);
+    }
+
+    public GameObject GetTarget() { return gameObject; }
+    public Vector3 GetInteractionablePosition() { return GetNearVehiclePositionForSeat(0); }
+    public string GetHint() { return "GET IN"; }
+    public bool GetState() { return !PlayerCharacter.Singleton.ch.isInVehicle(); }
+    public InteractionIconType GetInteractionIcoType() { return InteractionIconType.Door; }
+    public void OnLocalPlayerInteraction() { PlayerCharacter.Singleton.ch.warpToVehicle(this, 0); }
     
 	public List<VehicleComponent> components = new List<VehicleComponent>();
 

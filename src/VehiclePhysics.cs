@@ -86,6 +86,11 @@ public class VehiclePhysics : MonoBehaviour
     }
 
 
+    void Start()
+    {
+        InitializePhysics(GetComponent<Vehicle>(), GetComponent<Handling>());
+    }
+
     void DoGearChangeEffect()
     {
         Vector3 a = transform.rotation.eulerAngles;

@@ -1,0 +1,9 @@
+/// <summary>
+/// Team of a character in TeamDeathMatch; None outside it.
+/// </summary>
+public enum AITeam
+{
+	None,
+	Blues,
+	Reds
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// A door starts closed.
+/// </summary>
+public enum DoorState
+{
+	Closed,
+	Opening,
+	Open,
+	Closing
+}

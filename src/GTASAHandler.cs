@@ -1,0 +1,12 @@
+/// <summary>
+/// The handling presets GTASAHandling.LoadHandling knows.
+/// </summary>
+public enum GTASAHandler
+{
+	Infernus,
+	Huntley,
+	Elegy,
+	Bike,
+	Admiral,
+	A45
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Icon of the interaction hint.
+/// </summary>
+public enum InteractionIconType
+{
+	Pickup,
+	Door,
+	Airdrop,
+	Chest
+}

@@ -1,0 +1,76 @@
+// Stand-in for the engine: Color, Color32, Rect, Ray, Bounds.
+namespace UnityEngine
+{
+	public struct Color
+	{
+		public float r, g, b, a;
+
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+
+		public static Color red { get { return new Color(1f, 0f, 0f); } }
+		public static Color green { get { return new Color(0f, 1f, 0f); } }
+		public static Color blue { get { return new Color(0f, 0f, 1f); } }
+		public static Color white { get { return new Color(1f, 1f, 1f); } }
+
+		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
+
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
+	}
+
+	public struct Color32
+	{
+		public byte r, g, b, a;
+
+		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+
+		public static implicit operator Color32(Color c)
+		{
+			return new Color32((byte)Mathf.Clamp(c.r * 255f + 0.5f, 0f, 255f), (byte)Mathf.Clamp(c.g * 255f + 0.5f, 0f, 255f), (byte)Mathf.Clamp(c.b * 255f + 0.5f, 0f, 255f), (byte)Mathf.Clamp(c.a * 255f + 0.5f, 0f, 255f));
+		}
+	}
+
+	public struct Rect
+	{
+		public float x, y, width, height;
+
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+	}
+
+	public struct Ray
+	{
+		Vector3 m_direction;
+
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; m_direction = direction.normalized; }
+
+		public Vector3 origin { get; set; }
+
+		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
+
+		public Vector3 GetPoint(float distance) { return origin + m_direction * distance; }
+	}
+
+	public struct Bounds
+	{
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+
+		public Vector3 center { get; set; }
+
+		public Vector3 size { get; set; }
+
+		public Vector3 extents { get { return size * 0.5f; } }
+
+		public Vector3 min { get { return center - extents; } }
+
+		public Vector3 max { get { return center + extents; } }
+
+		public bool Contains(Vector3 p)
+		{
+			Vector3 lo = min, hi = max;
+			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
+		}
+	}
+}

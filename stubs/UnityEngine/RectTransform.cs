@@ -1,0 +1,40 @@
+// Stand-in for the engine's UI layout types (RectTransform, RectTransformUtility, CanvasGroup); nothing is drawn.
+namespace UnityEngine
+{
+	/// <summary>
+	/// A transform with a size; anchoredPosition is the local x, y and rect is centred on it.
+	/// </summary>
+	public class RectTransform : Transform
+	{
+		public Vector2 sizeDelta = new Vector2(100f, 100f);
+
+		public Vector2 anchoredPosition
+		{
+			get { return new Vector2(localPosition.x, localPosition.y); }
+			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+		}
+
+		public Rect rect { get { return new Rect(-sizeDelta.x * 0.5f, -sizeDelta.y * 0.5f, sizeDelta.x, sizeDelta.y); } }
+	}
+
+	public static class RectTransformUtility
+	{
+		/// <summary>
+		/// The screen point in the rect's local units (screen-space overlay: the camera is not used).
+		/// </summary>
+		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+		{
+			Vector3 p = rect.position;
+			Vector3 s = rect.lossyScale;
+			localPoint = new Vector2((screenPoint.x - p.x) / s.x, (screenPoint.y - p.y) / s.y);
+			return true;
+		}
+	}
+
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha = 1f;
+		public bool interactable = true;
+		public bool blocksRaycasts = true;
+	}
+}
