@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -25,6 +26,7 @@ namespace GameHost
 	public static class Game
 	{
 		static Vector2 lastTouch;
+		static GameObject touchTarget;
 
 		public static void Boot(string dataPath)
 		{
@@ -108,14 +110,23 @@ namespace GameHost
 			return "";
 		}
 
+		/// <summary>
+		/// The active object of that name; "NAME[N]" is the N-th (from 0, in creation order) of the
+		/// active objects sharing the name.
+		/// </summary>
 		static GameObject Find(string name)
 		{
-			GameObject go = GameObject.Find(name);
-			if (go == null)
+			Match m = Regex.Match(name, @"^(.*)\[(\d+)\]$");
+			string plain = m.Success ? m.Groups[1].Value : name;
+			int n = m.Success ? int.Parse(m.Groups[2].Value) : 0;
+			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
 			{
-				throw new ArgumentException("no active object " + name);
+				if (go.name == plain && n-- == 0)
+				{
+					return go;
+				}
 			}
-			return go;
+			throw new ArgumentException("no active object " + name);
 		}
 
 		/// <summary>
@@ -125,13 +136,20 @@ namespace GameHost
 		static void Pointer(string name, string rest)
 		{
 			string[] a = (rest ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			string method = a[0] == "down" ? "OnPointerDown" : a[0] == "up" ? "OnPointerUp" : "OnDrag";
-			PointerEventData data = new PointerEventData(null);
+			Vector2 pos = Vector2.zero;
 			if (a.Length >= 3)
 			{
-				data.position = new Vector2(float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture));
+				pos = new Vector2(float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture));
 			}
-			foreach (Component c in Find(name).GetComponents<Component>())
+			SendPointer(Find(name), a[0], pos);
+		}
+
+		static void SendPointer(GameObject go, string phase, Vector2 pos)
+		{
+			string method = phase == "down" ? "OnPointerDown" : phase == "up" ? "OnPointerUp" : "OnDrag";
+			PointerEventData data = new PointerEventData(null);
+			data.position = pos;
+			foreach (Component c in go.GetComponents<Component>())
 			{
 				foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
 				{
@@ -147,7 +165,9 @@ namespace GameHost
 
 		/// <summary>
 		/// "touch X Y down|move|up": one finger (id 0) with mouse button 0 held, for one frame in
-		/// phase Began / Moved / Ended; it then stays Stationary until "up", which clears it.
+		/// phase Began / Moved / Ended; it then stays Stationary until "up", which clears it. As the
+		/// EventSystem does, the UI object under the finger when it went down gets the pointer
+		/// down, then drag on each move and up.
 		/// </summary>
 		static void Touch(string[] a)
 		{
@@ -161,10 +181,19 @@ namespace GameHost
 			Input.mousePosition = new Vector3(pos.x, pos.y, 0f);
 			Input.SetMouseButton(0, a[3] != "up");
 			Input.SetTouches(t);
+			if (a[3] == "down")
+			{
+				touchTarget = UiRaycast.Under(pos);
+			}
+			if (touchTarget != null)
+			{
+				SendPointer(touchTarget, a[3], pos);
+			}
 			EngineLoop.Frame();
 			if (a[3] == "up")
 			{
 				Input.SetTouches();
+				touchTarget = null;
 				return;
 			}
 			t.phase = TouchPhase.Stationary;
@@ -173,12 +202,18 @@ namespace GameHost
 		}
 
 		/// <summary>
-		/// What a button's UnityEvent does: the named public method on the first component of the
-		/// object that has it, ARG converted to its parameter type.
+		/// "click OBJECT": the object's Button.onClick. "click OBJECT METHOD [ARG]": what a button's
+		/// UnityEvent does, the named public method on the first component of the object that has
+		/// it, ARG converted to its parameter type.
 		/// </summary>
 		static void Click(string name, string rest)
 		{
 			string[] a = (rest ?? "").Split(new char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (a.Length == 0)
+			{
+				Find(name).GetComponent<Button>().onClick.Invoke();
+				return;
+			}
 			int argc = a.Length - 1;
 			foreach (Component c in Find(name).GetComponents<Component>())
 			{
@@ -233,12 +268,14 @@ namespace GameHost
 		public static void Main(string[] args)
 		{
 			string data = Path.GetFullPath("data");
-			for (int i = 0; i < args.Length - 1; i++)
+			for (int i = 0; i < args.Length; i++)
 			{
-				if (args[i] == "--data")
+				if (args[i] == "--data" && i + 1 < args.Length)
 				{
 					data = Path.GetFullPath(args[i + 1]);
 				}
+				// --log: the game's log lines also go to standard error
+				EngineLoop.echoLog |= args[i] == "--log";
 			}
 			Game.Boot(data);
 			string line;

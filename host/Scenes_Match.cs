@@ -188,6 +188,9 @@ namespace GameHost
 			GameObject door = Make.Go("Door");
 			door.transform.position = new Vector3(480f, 0f, 500f);
 			Box(door, new Vector3(1f, 2f, 0.1f), new Vector3(0.5f, 1f, 0f));
+			Mesh leaf = new Mesh();
+			leaf.bounds = new Bounds(new Vector3(0.5f, 1f, 0f), new Vector3(1f, 2f, 0.1f));
+			door.AddComponent<MeshFilter>().sharedMesh = leaf;
 			door.AddComponent<MeshRenderer>();
 			door.AddComponent<Door>().netDoorID = 1;
 

@@ -67,7 +67,11 @@ namespace GameHost
 			picker.AddComponent<RawImage>();
 			picker.GetComponent<RectTransform>().sizeDelta = new Vector2(160f, 160f);
 			picker.transform.position = new Vector3(100f, 300f, 0f);
-			picker.AddComponent<ClothColorPicker>().content_characters = character;
+			ClothColorPicker colorPicker = picker.AddComponent<ClothColorPicker>();
+			colorPicker.content_characters = character;
+			EventTriggerWire pickerWire = picker.AddComponent<EventTriggerWire>();
+			pickerWire.down = colorPicker.OnTap;
+			pickerWire.up = colorPicker.OnUntap;
 			character.clothColorPicker = picker.transform;
 			Make.Button("btn_character", root, "CHARACTER").onClick.AddListener(() => ui.ChangeActiveContent(character));
 

@@ -9,7 +9,7 @@ namespace GameHost
 		/// <summary>
 		/// The inventory (rows named "InventoryList0".., action menu "ItemMenu" with one CSItemMenu a
 		/// action), crafting (recipe dropdown "CraftRecipes") and trade ("TraderList0"..,
-		/// "TradeInventoryList0"..) windows; each has a close button.
+		/// "TradeInventoryList0"..) windows.
 		/// </summary>
 		public static void Additive_UIItems()
 		{
@@ -24,7 +24,6 @@ namespace GameHost
 			Make.Text("InventoryTitle", inventory.window.transform, "INVENTORY");
 			inventory.itemListContent = Make.Go("InventoryList", inventory.window.transform).transform;
 			inventory.prefab_itemBox = itemBox;
-			Make.Button("InventoryClose", inventory.window.transform, "CLOSE").onClick.AddListener(inventory.Hide);
 			inventory.dropdownMenu = Make.Add<UI_DropdownMenu>("ItemMenu", inventory.window.transform);
 			string[] actions = { "use", "equip", "unequip", "drop_one", "drop_all", "swap" };
 			foreach (string action in actions)
@@ -39,8 +38,6 @@ namespace GameHost
 			crafting.window = Make.Go("CraftingWindow", crafting.transform);
 			Make.Text("CraftingTitle", crafting.window.transform, "CRAFTING");
 			crafting.dropdown_recipes = Make.Add<Dropdown>("CraftRecipes", crafting.window.transform);
-			Make.Button("CraftButton", crafting.window.transform, "CRAFT").onClick.AddListener(crafting.Craft);
-			Make.Button("CraftingClose", crafting.window.transform, "CLOSE").onClick.AddListener(crafting.Hide);
 
 			UI_Trade trade = Make.Add<UI_Trade>("Trade");
 			trade.window = Make.Go("TradeWindow", trade.transform);
@@ -48,7 +45,6 @@ namespace GameHost
 			trade.traderListContent = Make.Go("TraderList", trade.window.transform).transform;
 			trade.inventoryListContent = Make.Go("TradeInventoryList", trade.window.transform).transform;
 			trade.prefab_itemBox = itemBox;
-			Make.Button("TradeClose", trade.window.transform, "CLOSE").onClick.AddListener(trade.Hide);
 		}
 
 		/// <summary>
@@ -84,7 +80,7 @@ namespace GameHost
 		/// A car facing +z at pos: body collider, Vehicle with a front seat marker, the left front
 		/// door ("door_lf") and four wheels (mesh 0.7 high, WheelCollider each), Handling filled on
 		/// Awake from the Admiral preset, VehiclePhysics (adds the Rigidbody on Start),
-		/// PlayerVehicleController, and a bumper on a breakable hinge joint.
+		/// PlayerVehicleController, and a 10 kg bumper on a breakable hinge joint.
 		/// </summary>
 		public static GameObject AddCar(Transform parent, Vector3 pos)
 		{
@@ -133,6 +129,7 @@ namespace GameHost
 			bumper.transform.localPosition = new Vector3(0f, 0.5f, 2.2f);
 			bumper.AddComponent<BoxCollider>().size = new Vector3(1.8f, 0.3f, 0.2f);
 			bumper.AddComponent<HingeJoint>();
+			bumper.GetComponent<Rigidbody>().mass = 10f;
 			bumper.AddComponent<VehicleBreakableJoint>();
 			return car;
 		}

@@ -737,7 +737,13 @@ public class PlayerCharacter : MonoBehaviour
 		chAudio.OnPickupItem(true, t); 
 	}
 
+	/// <summary>
+	/// Takes the throwable slot's item (a grenade) in hand; the attack button then throws it.
+	/// </summary>
 	public void throwWeapon()
 	{
+		InventorySlot slot = System_Inventory.singleton.getInventorySlotOfSlotType(SlotType.Throwable);
+		if (slot != null && !ch.isSwitchingWeapon())
+			onActiveItemChange(slot.type);
 	}
 }

@@ -18,6 +18,7 @@ public class Scene_MainMenu : MonoBehaviour
 		Core.LoadSystem(typeof(System_Settings));
 		Core.LoadSystem(typeof(System_UINotification));
 		Core.LoadSystem(typeof(System_VirtualDebugConsole));
+		Core.LoadSystem(typeof(System_Multiplayer));
 		Core.LoadSystem(typeof(System_MainMenu));
 		Core.LoadSystem(typeof(System_Garage));
 	}

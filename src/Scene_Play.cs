@@ -22,6 +22,7 @@ public class Scene_Play : MonoBehaviour
 		Core.LoadSystem(typeof(System_PauseMenu));
 		Core.LoadSystem(typeof(System_Items));
 		Core.LoadSystem(typeof(System_Inventory));
+		Core.LoadSystem(typeof(System_Characters));
 		Core.LoadSystem(typeof(System_Crafting));
 		Core.LoadSystem(typeof(System_InputController));
 		Core.LoadSystem(typeof(System_Interaction));

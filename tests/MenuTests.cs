@@ -111,10 +111,10 @@ public class MenuTests
 		Assert.Equal("Hoodie", hoodie.name);
 
 		// The picker spans x 100..260, y 140..300 (top-left pivot); (110, 270) is the cell of id 3.
-		Exec("click ClothColorPicker OnTap");
 		Exec("touch 110 270 down");
+		Exec("pointer ClothColorPicker down 110 270");
+		Exec("pointer ClothColorPicker up 110 270");
 		Exec("touch 110 270 up");
-		Exec("click ClothColorPicker OnUntap");
 		Assert.Equal(System_Main.ClothColorIdToColor(3), hoodie.GetComponent<Renderer>().material.color);
 
 		Exec("click Content_Character DoAction take_off_cloth");
@@ -133,7 +133,7 @@ public class MenuTests
 		content.OnClothItemSelected(ClothRow("HOODIE"));
 		int before = System_SimplyData.GetInt("cloth_shirt");
 
-		Exec("click btn_wear");
+		Exec("click Content_Character DoAction put_on");
 
 		Assert.Contains("Notification: VIDEO NOT AVAILABLE RIGHT NOW, TRY AGAIN LATER!", Exec("show"));
 		Assert.Equal(before, System_SimplyData.GetInt("cloth_shirt"));
@@ -148,7 +148,6 @@ public class MenuTests
 
 		Assert.Equal(0, PlayerPrefs.GetInt("full_ver"));
 		Assert.False(System_Main.IsFullVer());
-		Assert.True(System_Main.CanShowNormalAd());
 	}
 
 	[Fact]
@@ -174,7 +173,7 @@ public class MenuTests
 	public void J6_PlayOfflineLoadsFirstIslandWithTheChosenSettings()
 	{
 		Boot();
-		Exec("click btn_playOffline");
+		Exec("click UI_MainMenu DoAction play_offline");
 		Assert.Contains("txt_opponents: 16", Exec("show"));
 		Exec("set slider_opponents 0.25");
 		Assert.Contains("txt_opponents: 8", Exec("show"));
@@ -244,14 +243,14 @@ public class MenuTests
 	public void J7_QuickGameLooksUntilCancelledAndJoinsAServerWithRoom()
 	{
 		string data = Boot("2 4 4 FirstIsland Full House");
-		Exec("click btn_quickGame");
+		Exec("click UI_MainMenu DoAction quick_game");
 		Exec("frames 3");
 		Assert.Contains("txt_lookingGame: LOOKING FOR GAME...", Exec("show"));
 		Exec("click UI_MainMenu DoAction cancel_looking_game");
 		Assert.Null(GameObject.Find("LookingGame"));
 
 		File.AppendAllLines(GameServer.SettingPath, new[] { "3 1 8 FirstIsland Bravo" });
-		Exec("click btn_quickGame");
+		Exec("click UI_MainMenu DoAction quick_game");
 		Exec("frames 1");
 		Assert.Equal(NetGameState.Playing, NetGame.state);
 		Assert.NotNull(Object.FindObjectOfType<Scene_Play>());

@@ -23,4 +23,27 @@ public class StartTests
 		FastColor c = System_Main.clothColorId[int.Parse(line[0])];
 		Assert.Equal(new[] { int.Parse(line[1]), int.Parse(line[2]), int.Parse(line[3]) }, new int[] { c.r, c.g, c.b });
 	}
+
+	[Fact]
+	public void HostPrintsThePlayersNameAndStopsOnQuit()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+		StringWriter output = new StringWriter();
+		TextReader stdin = System.Console.In;
+		TextWriter stdout = System.Console.Out;
+		System.Console.SetIn(new StringReader("show\nquit\nshow\n"));
+		System.Console.SetOut(output);
+		try
+		{
+			GameHost.Program.Main(new[] { "--data", data });
+		}
+		finally
+		{
+			System.Console.SetIn(stdin);
+			System.Console.SetOut(stdout);
+		}
+
+		Assert.Single(output.ToString().Split('\n'), l => l.EndsWith(": Unknown Player"));
+		Assert.True(File.Exists(Path.Combine(data, "InputActions.txt")));
+	}
 }

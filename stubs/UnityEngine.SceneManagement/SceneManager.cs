@@ -53,11 +53,8 @@ namespace UnityEngine.SceneManagement
 			queue.Add(() => Load(sceneName, mode));
 		}
 
-		public static bool UnloadScene(string sceneName)
-		{
-			queue.Add(() => Unload(sceneName));
-			return loaded.Exists(s => s.name == sceneName);
-		}
+		/// <summary>At once: the scene's objects are destroyed during the call.</summary>
+		public static bool UnloadScene(string sceneName) { return Unload(sceneName); }
 
 		public static AsyncOperation UnloadSceneAsync(string sceneName)
 		{
@@ -93,7 +90,10 @@ namespace UnityEngine.SceneManagement
 			}
 			if (mode == LoadSceneMode.Single)
 			{
-				foreach (GameObject go in EngineLoop.objects.ToArray())
+				// newest first, so what a later scene holds goes before what it was made by
+				GameObject[] all = EngineLoop.objects.ToArray();
+				Array.Reverse(all);
+				foreach (GameObject go in all)
 				{
 					if (go.sceneData != ddol && go.transform.parentT == null)
 					{
@@ -128,7 +128,7 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		static void Unload(string name)
+		static bool Unload(string name)
 		{
 			SceneData data = loaded.Find(s => s.name == name);
 			if (data != null)
@@ -142,6 +142,7 @@ namespace UnityEngine.SceneManagement
 				}
 				Unloaded(data);
 			}
+			return data != null;
 		}
 
 		static void Unloaded(SceneData data)

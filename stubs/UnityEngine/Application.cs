@@ -62,7 +62,7 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				// a failing log handler is not logged again
-				Console.Error.WriteLine("log callback: " + e + " FOR " + condition + stackTrace);
+				Console.Error.WriteLine("log callback: " + e);
 			}
 			if (EngineLoop.echoLog)
 			{

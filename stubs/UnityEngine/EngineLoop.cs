@@ -97,14 +97,10 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears scenes, invokes, coroutines, input and time.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray())
+			while (objects.Count > 0)
 			{
-				if (go.transform.parentT == null)
-				{
-					DestroyNow(go);
-				}
+				DestroyNow(objects[objects.Count - 1].transform.root.gameObject);
 			}
-			objects.Clear();
 			destroyQueue.Clear();
 			invokes.Clear();
 			coroutines.Clear();

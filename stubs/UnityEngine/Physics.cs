@@ -45,7 +45,16 @@ namespace UnityEngine
 	/// </summary>
 	public abstract class Collider : Component
 	{
+		internal static List<Collider> all = new List<Collider>();
+
 		public bool enabled = true;
+
+		protected Collider()
+		{
+			all.Add(this);
+			Physics.solidFrame = -1;
+		}
+
 		public bool isTrigger;
 		public abstract Bounds bounds { get; }
 
@@ -133,14 +142,22 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
+		internal static int solidFrame = -1;
+		static List<Collider> solid = new List<Collider>();
+
+		/// <summary>
+		/// The enabled, non-trigger colliders of active objects; the list of active ones is made once
+		/// a frame (and again when a collider is added).
+		/// </summary>
 		internal static List<Collider> Solid()
 		{
-			List<Collider> list = new List<Collider>();
-			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			if (solidFrame != Time.frameCount)
 			{
-				if (c.enabled && !c.isTrigger) list.Add(c);
+				solidFrame = Time.frameCount;
+				Collider.all.RemoveAll(c => c.destroyed);
+				solid = Collider.all.FindAll(c => c.gameObject != null && c.gameObject.activeInHierarchy && !c.gameObject.isPrefab);
 			}
-			return list;
+			return solid.FindAll(c => c.enabled && !c.isTrigger && !c.destroyed && c.gameObject.activeSelf);
 		}
 
 		/// <summary>
@@ -150,7 +167,8 @@ namespace UnityEngine
 		{
 			Vector3 s = t.lossyScale;
 			Vector3 e = new Vector3(MathF.Abs(localSize.x * s.x), MathF.Abs(localSize.y * s.y), MathF.Abs(localSize.z * s.z)) * 0.5f;
-			Vector3 r = t.right, u = t.up, f = t.forward;
+			Quaternion q = t.rotation;
+			Vector3 r = q * Vector3.right, u = q * Vector3.up, f = q * Vector3.forward;
 			Vector3 ext = new Vector3(
 				MathF.Abs(r.x) * e.x + MathF.Abs(u.x) * e.y + MathF.Abs(f.x) * e.z,
 				MathF.Abs(r.y) * e.x + MathF.Abs(u.y) * e.y + MathF.Abs(f.y) * e.z,
@@ -391,8 +409,8 @@ namespace UnityEngine
 	/// <summary>
 	/// A wheel of the Rigidbody above it. On the ground it pushes the body by motorTorque / radius
 	/// along the wheel's heading (the body's forward turned by steerAngle), brakes the speed along
-	/// it by brakeTorque / radius, takes away its share of the sideways speed and, when steered,
-	/// turns the body; rpm follows the speed.
+	/// it by brakeTorque / radius, takes away its share of the body's sideways speed and, when steered,
+	/// turns the body and its velocity; rpm follows the speed.
 	/// </summary>
 	public class WheelCollider : Collider
 	{
@@ -438,7 +456,7 @@ namespace UnityEngine
 			float r = radius * MaxScale();
 			Vector3 up = rb.transform.up;
 			Vector3 heading = Quaternion.AngleAxis(steerAngle, up) * rb.transform.forward;
-			Vector3 side = Vector3.Cross(up, heading);
+			Vector3 side = Vector3.Cross(up, rb.transform.forward);
 			float along = Vector3.Dot(rb.velocity, heading);
 			rpm = along / (2f * MathF.PI * r) * 60f;
 
@@ -462,7 +480,9 @@ namespace UnityEngine
 			{
 				float lever = MathF.Max(0.5f, MathF.Abs(Vector3.Dot(transform.position - rb.transform.position, rb.transform.forward)));
 				float yaw = along * dt * MathF.Sin(steerAngle * (MathF.PI / 180f)) / lever * (180f / MathF.PI) / wheels;
-				rb.transform.rotation = Quaternion.AngleAxis(yaw, up) * rb.transform.rotation;
+				Quaternion turn = Quaternion.AngleAxis(yaw, up);
+				rb.transform.rotation = turn * rb.transform.rotation;
+				rb.velocity = turn * rb.velocity;
 			}
 		}
 	}
