@@ -31,7 +31,6 @@ namespace GameHost
 				Text title = Make.Text("ItemMenu_" + action, inventory.dropdownMenu.transform, action.ToUpper());
 				CSItemMenu item = title.gameObject.AddComponent<CSItemMenu>();
 				item.actionName = action;
-				item.Title = title;
 			}
 
 			UI_Crafting crafting = Make.Add<UI_Crafting>("Crafting");

@@ -55,6 +55,7 @@ public class HudInputTests
 		bot.myAI.enabled = false;
 		bot.GetComponent<CharacterInput>().bAttack = false;
 		bot.GetComponent<CharacterInput>().forwardMove = 0f;
+		bot.GetComponent<CharacterInput>().sideMove = 0f;
 		bot.transform.position = PlayerCharacter.Singleton.transform.position + offset;
 	}
 
@@ -92,16 +93,13 @@ public class HudInputTests
 		Assert.True(Moved(() => Exec("key S down"), 30).y < -2f);
 		Exec("key S up");
 
-		// Control mode 1 (the default): the left pad moves, the screen looks.
-		Assert.True(Moved(() => Exec("pointer JoystickPadLeft down 200 290"), 30).y > 3f);
-		Exec("pointer JoystickPadLeft up");
+		// Control mode 1 (the default): a finger on the left pad moves, elsewhere it looks.
+		Assert.True(Moved(() => Exec("touch 200 290 down"), 30).y > 3f);
+		Exec("touch 200 290 up");
 		float yaw = pc.getCamYaw();
-		Exec("pointer TouchArea down");
 		Exec("touch 900 400 down");
 		Exec("touch 930 400 move");
-		Exec("frames 2");
 		Exec("touch 930 400 up");
-		Exec("pointer TouchArea up");
 		Assert.Equal(yaw + 60f, pc.getCamYaw(), 2);
 
 		Assert.Equal("100%", Hud("Stamina"));
@@ -147,9 +145,8 @@ public class HudInputTests
 		// The bot stands on the crosshair's ray, 6 m ahead.
 		Place(bot, new Vector3(Camera.main.transform.position.x - pc.transform.position.x, 0f, 6f));
 		int hp = bot.health;
-		Exec("pointer Touch_buttonShoot down");
-		Exec("frames 1");
-		Exec("pointer Touch_buttonShoot up");
+		Exec("touch 1220 360 down");
+		Exec("touch 1220 360 up");
 		Exec("frames 2");
 		int clip = System_Inventory.singleton.getInventorySlotOfSlotType(SlotType.Weapon1).count;
 		Assert.True(clip < 30);
@@ -215,10 +212,10 @@ public class HudInputTests
 		UI_HUD hud = System_HUD.singleton.uiHud;
 		System.Action[] move =
 		{
-			() => { Exec("pointer TouchArea down"); Exec("touch 300 300 down"); Exec("touch 300 400 move"); },
-			() => Exec("pointer JoystickPadLeft down 200 290"),
-			() => Exec("pointer JoystickArrowsLeft down 200 290"),
-			() => Exec("pointer JoystickPadLeft down 200 290"),
+			() => { Exec("touch 300 300 down"); Exec("touch 300 400 move"); },
+			() => Exec("touch 200 290 down"),
+			() => Exec("touch 200 290 down"),
+			() => Exec("touch 200 290 down"),
 		};
 		for (int mode = 0; mode < 4; mode++)
 		{
@@ -229,26 +226,21 @@ public class HudInputTests
 
 			Assert.True(Moved(move[mode], 20).y > 2f);
 			Exec("touch 300 400 up");
-			Exec("pointer TouchArea up");
-			if (mode > 0)
-			{
-				Exec("pointer " + (mode == 2 ? "JoystickArrowsLeft" : "JoystickPadLeft") + " up");
-			}
 			Assert.True(Mathf.Abs(Moved(() => { }, 10).y) < 0.5f);
 
 			float yaw = pc.getCamYaw();
 			if (mode == 3)
 			{
-				Exec("pointer JoystickPadRight down 1040 180");
-				Exec("pointer JoystickPadRight up");
+				Exec("touch 1040 180 down");
+				Exec("frames 7");
+				Exec("touch 1040 180 up");
+				Exec("frames 1");
 			}
 			else
 			{
-				Exec("pointer TouchArea down");
 				Exec("touch 900 300 down");
 				Exec("touch 940 300 move");
 				Exec("touch 940 300 up");
-				Exec("pointer TouchArea up");
 			}
 			Assert.Equal(yaw + 80f, pc.getCamYaw(), 2);
 		}
@@ -282,9 +274,9 @@ public class HudInputTests
 		Assert.Null(GameObject.Find("HP"));
 		Assert.Null(GameObject.Find("Ammo"));
 		Vector3 cam = Camera.main.transform.position;
-		Exec("pointer JoystickPadLeft down 200 290");
+		Exec("touch 200 290 down");
 		Exec("frames 10");
-		Exec("pointer JoystickPadLeft up");
+		Exec("touch 200 290 up");
 		Assert.True(Vector3.Distance(cam, Camera.main.transform.position) > 2f);
 	}
 }

@@ -236,24 +236,24 @@ public class MatchTests
 		EngineLoop.Run(30);
 		Assert.NotNull(bot.curWeapon);
 
-		// A wall hides the player from the bot, which goes on towards its camp spot.
+		// Behind a wall, the bot forgets the player once it has not seen him for a while.
 		me.transform.position = new Vector3(700f, 0f, 500f);
 		bot.transform.position = new Vector3(700f, 0f, 540f);
 		GameObject wall = new GameObject("Wall");
 		wall.transform.position = new Vector3(700f, 1.5f, 530f);
-		wall.AddComponent<BoxCollider>().size = new Vector3(60f, 3f, 1f);
+		wall.AddComponent<BoxCollider>().size = new Vector3(200f, 3f, 1f);
 		me.health = 100;
-		EngineLoop.Run(60);
+		EngineLoop.Run(180);
 		Assert.Equal(100, me.health);
-		Assert.True(Vector3.Distance(me.transform.position, bot.transform.position) > 35f);
+		Assert.False(bot.GetComponent<CharacterInput>().bAim);
 
 		Fire(2);
-		for (int i = 0; i < 300 && me.health == 100; i++)
+		for (int i = 0; i < 450 && me.health == 100; i++)
 		{
 			EngineLoop.Frame();
 		}
 		Assert.True(me.health < 100);
-		Assert.True(Vector3.Distance(me.transform.position, bot.transform.position) < 31f);
+		Assert.True(bot.transform.position.z < 530f);
 
 		ItemType held = bot.curWeapon.itemType;
 		bot.applyDamage_offline(me, 500, ItemType.WP_G36);

@@ -14,13 +14,14 @@ public class SharedScratch2
 		GameFixture.Boot();
 		GameHost.Game.Exec("click UI_MainMenu DoAction play_offline");
 		GameHost.Game.Exec("click Dialog_PlayPrefs Play");
-		GameHost.Game.Exec("frames 3");
-		int withRb = 0, withRem = 0, all = 0;
-		foreach (var p in Object.FindObjectsOfType<ItemPickup>()) { all++; if (p.GetComponent<Rigidbody>() != null) withRb++; if (p.GetComponent<RemoveRigidBodyAfterFall>() != null) withRem++; }
-		o.WriteLine("early all " + all + " rb " + withRb + " rem " + withRem);
-		GameHost.Game.Exec("frames 200");
-		withRb = 0; withRem = 0; all = 0;
-		foreach (var p in Object.FindObjectsOfType<ItemPickup>()) { all++; if (p.GetComponent<Rigidbody>() != null) withRb++; if (p.GetComponent<RemoveRigidBodyAfterFall>() != null) withRem++; o.WriteLine(p.name + " " + p.transform.position); }
-		o.WriteLine("late all " + all + " rb " + withRb + " rem " + withRem);
+		GameHost.Game.Exec("frames 2"); GameHost.Game.Exec("click Dialog_FreeGun Response_No");
+		ItemPickup p = Object.FindObjectsOfType<ItemPickup>()[0];
+		for (int i = 0; i < 12; i++)
+		{
+			Rigidbody rb = p.GetComponent<Rigidbody>();
+			Collider c = p.GetComponentInChildren<Collider>();
+			o.WriteLine(i + " " + p.transform.position + " v " + (rb == null ? "none" : rb.velocity.ToString()) + " col " + (c == null ? "none" : c.bounds.min + "/" + c.bounds.max) + " t " + Time.time + " ts " + Time.timeScale);
+			GameHost.Game.Exec("frames 1");
+		}
 	}
 }

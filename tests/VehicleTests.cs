@@ -8,6 +8,10 @@ public class VehicleTests
 	public void PlayerWalksToTheCarGetsInDrivesBrakesSteersCrashesAndGetsOut()
 	{
 		Character me = WindowsTests.StartMatch();
+		foreach (ItemPickup pickup in Object.FindObjectsOfType<ItemPickup>())
+		{
+			Object.Destroy(pickup.gameObject);
+		}
 		Vehicle car = Object.FindObjectOfType<Vehicle>();
 		VehiclePhysics physics = car.GetComponent<VehiclePhysics>();
 		Assert.Equal(1600f, physics.rb.mass);

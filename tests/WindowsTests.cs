@@ -67,6 +67,8 @@ public class WindowsTests
 		Press("I");
 
 		Assert.True(System_UIItems.singleton.ui_inventory.isVisible);
+		EngineLoop.Run(1);
+		Assert.True(System_HUD.singleton.uiHud.areHidablesHided);
 		Assert.Equal(12, Object.FindObjectsOfType<UI_ItemBox>().Length);
 		UI_ItemBox first = Row(Inv.slots[0]);
 		Assert.Equal("InventoryList0", first.name);
@@ -102,6 +104,7 @@ public class WindowsTests
 
 		X("click Inventory Hide");
 		Assert.False(System_UIItems.singleton.ui_inventory.isVisible);
+		Assert.False(System_HUD.singleton.uiHud.areHidablesHided);
 	}
 
 	[Fact]

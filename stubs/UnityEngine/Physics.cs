@@ -113,6 +113,10 @@ namespace UnityEngine
 
 		public void Move(Vector3 motion)
 		{
+			Physics.nMove++; Physics.swMove.Start(); try { Move2(motion); } finally { Physics.swMove.Stop(); }
+		}
+		public void Move2(Vector3 motion)
+		{
 			Vector3 start = transform.position;
 			Bounds b = bounds;
 			float feet = b.min.y + motion.y;
@@ -141,6 +145,8 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+		public static System.Diagnostics.Stopwatch swCast = new System.Diagnostics.Stopwatch(), swMove = new System.Diagnostics.Stopwatch(), swRb = new System.Diagnostics.Stopwatch(), swSweep = new System.Diagnostics.Stopwatch();
+		public static int nCast, nMove, nRb;
 
 		internal static int solidFrame = -1;
 		static List<Collider> solid = new List<Collider>();
@@ -205,6 +211,10 @@ namespace UnityEngine
 		}
 
 		internal static bool Cast(Ray ray, float maxDistance, int layerMask, Transform ignore, out RaycastHit hitInfo)
+		{
+			nCast++; swCast.Start(); try { return Cast2(ray, maxDistance, layerMask, ignore, out hitInfo); } finally { swCast.Stop(); }
+		}
+		internal static bool Cast2(Ray ray, float maxDistance, int layerMask, Transform ignore, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
@@ -340,6 +350,10 @@ namespace UnityEngine
 		}
 
 		void FixedUpdate()
+		{
+			Physics.nRb++; Physics.swRb.Start(); try { FU(); } finally { Physics.swRb.Stop(); }
+		}
+		void FU()
 		{
 			float dt = Time.fixedDeltaTime;
 			Joint joint = GetComponent<Joint>();
