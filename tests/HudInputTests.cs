@@ -141,6 +141,14 @@ public class HudInputTests
 		string name = System_Items.singleton.GetItemInfo(ItemType.WP_G36).Name;
 		Assert.Equal(name, Hud("WeaponName"));
 		Assert.Equal("30/30", Hud("Ammo"));
+		System_Inventory.singleton.addItem(ItemType.WP_Ak47, 30);
+		Press("E");
+		Exec("frames 40");
+		Assert.Equal("AK47", ch.getWeaponName());
+		Assert.Equal(System_Items.singleton.GetItemInfo(ItemType.WP_Ak47).Name, Hud("WeaponName"));
+		Press("Q");
+		Exec("frames 40");
+		Assert.Equal("G36", ch.getWeaponName());
 
 		// The bot stands on the crosshair's ray, 6 m ahead.
 		Place(bot, new Vector3(Camera.main.transform.position.x - pc.transform.position.x, 0f, 6f));

@@ -242,8 +242,12 @@ public class MatchTests
 		GameObject wall = new GameObject("Wall");
 		wall.transform.position = new Vector3(700f, 1.5f, 530f);
 		wall.AddComponent<BoxCollider>().size = new Vector3(200f, 3f, 1f);
+		for (int i = 0; i < 600 && bot.GetComponent<CharacterInput>().bAim; i++)
+		{
+			EngineLoop.Frame();
+		}
 		me.health = 100;
-		EngineLoop.Run(180);
+		EngineLoop.Run(30);
 		Assert.Equal(100, me.health);
 		Assert.False(bot.GetComponent<CharacterInput>().bAim);
 

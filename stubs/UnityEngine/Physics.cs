@@ -65,10 +65,16 @@ namespace UnityEngine
 			return Physics.WorldBox(transform, localCenter, localSize);
 		}
 
-		internal float MaxScale()
+		/// <summary>
+		/// The box around a sphere of the given local centre and radius (scaled by the largest axis).
+		/// </summary>
+		internal Bounds Sphere(Vector3 localCenter, float localRadius)
 		{
-			Vector3 s = transform.lossyScale;
-			return MathF.Max(MathF.Abs(s.x), MathF.Max(MathF.Abs(s.y), MathF.Abs(s.z)));
+			Vector3 c, s;
+			Quaternion q;
+			Physics.World(transform, localCenter, out c, out q, out s);
+			float r = localRadius * MathF.Max(MathF.Abs(s.x), MathF.Max(MathF.Abs(s.y), MathF.Abs(s.z)));
+			return new Bounds(c, Vector3.one * (2f * r));
 		}
 	}
 
@@ -83,7 +89,7 @@ namespace UnityEngine
 	{
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
-		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * radius * MaxScale())); } }
+		public override Bounds bounds { get { return Sphere(center, radius); } }
 	}
 
 	/// <summary>
@@ -104,18 +110,16 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 s = transform.lossyScale;
+				Vector3 c, s;
+				Quaternion q;
+				Physics.World(transform, center, out c, out q, out s);
 				float r = radius * MathF.Max(MathF.Abs(s.x), MathF.Abs(s.z));
 				float h = MathF.Max(height * MathF.Abs(s.y), 2f * r);
-				return new Bounds(transform.TransformPoint(center), new Vector3(2f * r, h, 2f * r));
+				return new Bounds(c, new Vector3(2f * r, h, 2f * r));
 			}
 		}
 
 		public void Move(Vector3 motion)
-		{
-			Physics.nMove++; Physics.swMove.Start(); try { Move2(motion); } finally { Physics.swMove.Stop(); }
-		}
-		public void Move2(Vector3 motion)
 		{
 			Vector3 start = transform.position;
 			Bounds b = bounds;
@@ -145,8 +149,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-		public static System.Diagnostics.Stopwatch swCast = new System.Diagnostics.Stopwatch(), swMove = new System.Diagnostics.Stopwatch(), swRb = new System.Diagnostics.Stopwatch(), swSweep = new System.Diagnostics.Stopwatch();
-		public static int nCast, nMove, nRb;
 
 		internal static int solidFrame = -1;
 		static List<Collider> solid = new List<Collider>();
@@ -171,15 +173,32 @@ namespace UnityEngine
 		/// </summary>
 		internal static Bounds WorldBox(Transform t, Vector3 localCenter, Vector3 localSize)
 		{
-			Vector3 s = t.lossyScale;
+			Vector3 c, s;
+			Quaternion q;
+			World(t, localCenter, out c, out q, out s);
 			Vector3 e = new Vector3(MathF.Abs(localSize.x * s.x), MathF.Abs(localSize.y * s.y), MathF.Abs(localSize.z * s.z)) * 0.5f;
-			Quaternion q = t.rotation;
 			Vector3 r = q * Vector3.right, u = q * Vector3.up, f = q * Vector3.forward;
 			Vector3 ext = new Vector3(
 				MathF.Abs(r.x) * e.x + MathF.Abs(u.x) * e.y + MathF.Abs(f.x) * e.z,
 				MathF.Abs(r.y) * e.x + MathF.Abs(u.y) * e.y + MathF.Abs(f.y) * e.z,
 				MathF.Abs(r.z) * e.x + MathF.Abs(u.z) * e.y + MathF.Abs(f.z) * e.z);
-			return new Bounds(t.TransformPoint(localCenter), ext * 2f);
+			return new Bounds(c, ext * 2f);
+		}
+
+		/// <summary>
+		/// A local point of t in the world, with t's world rotation and scale, in one walk up.
+		/// </summary>
+		internal static void World(Transform t, Vector3 localPoint, out Vector3 point, out Quaternion rotation, out Vector3 scale)
+		{
+			point = localPoint;
+			rotation = Quaternion.identity;
+			scale = Vector3.one;
+			for (; t != null; t = t.parent)
+			{
+				point = t.localRotation * Vector3.Scale(t.localScale, point) + t.localPosition;
+				rotation = t.localRotation * rotation;
+				scale = Vector3.Scale(t.localScale, scale);
+			}
 		}
 
 		internal static bool Under(Transform t, Transform root)
@@ -211,10 +230,6 @@ namespace UnityEngine
 		}
 
 		internal static bool Cast(Ray ray, float maxDistance, int layerMask, Transform ignore, out RaycastHit hitInfo)
-		{
-			nCast++; swCast.Start(); try { return Cast2(ray, maxDistance, layerMask, ignore, out hitInfo); } finally { swCast.Stop(); }
-		}
-		internal static bool Cast2(Ray ray, float maxDistance, int layerMask, Transform ignore, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
@@ -260,16 +275,31 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// How far box b may move by delta along one axis (0 x, 1 y, 2 z) before it enters a solid
-		/// collider that is not under ignore.
+		/// The boxes of the solid colliders not under ignore that box b meets on its way by move.
 		/// </summary>
-		internal static float Sweep(Bounds b, int axis, float delta, Transform ignore, out Collider hit)
+		internal static List<Bounds> Near(Bounds b, Vector3 move, Transform ignore)
 		{
-			hit = null;
+			Vector3 reach = new Vector3(MathF.Abs(move.x), MathF.Abs(move.y), MathF.Abs(move.z)) * 2f + Vector3.one * 0.02f;
+			Bounds area = new Bounds(b.center, b.size + reach);
+			List<Bounds> near = new List<Bounds>();
 			foreach (Collider c in Solid())
 			{
 				if (Under(c.transform, ignore)) continue;
 				Bounds cb = c.bounds;
+				if (OverlapXZ(area, cb) && area.min.y < cb.max.y && area.max.y > cb.min.y) near.Add(cb);
+			}
+			return near;
+		}
+
+		/// <summary>
+		/// How far box b may move by delta along one axis (0 x, 1 y, 2 z) before it enters one of
+		/// the others.
+		/// </summary>
+		internal static float Sweep(Bounds b, int axis, float delta, List<Bounds> others, out bool hit)
+		{
+			hit = false;
+			foreach (Bounds cb in others)
+			{
 				bool across = axis == 0 ? b.min.y < cb.max.y && b.max.y > cb.min.y && b.min.z < cb.max.z && b.max.z > cb.min.z
 					: axis == 1 ? OverlapXZ(b, cb)
 					: b.min.x < cb.max.x && b.max.x > cb.min.x && b.min.y < cb.max.y && b.max.y > cb.min.y;
@@ -281,12 +311,12 @@ namespace UnityEngine
 				if (delta > 0f && hi <= clo + 0.001f && hi + delta > clo)
 				{
 					delta = MathF.Max(0f, clo - hi);
-					hit = c;
+					hit = true;
 				}
 				else if (delta < 0f && lo >= chi - 0.001f && lo + delta < chi)
 				{
 					delta = MathF.Min(0f, chi - lo);
-					hit = c;
+					hit = true;
 				}
 			}
 			return delta;
@@ -296,7 +326,8 @@ namespace UnityEngine
 	/// <summary>
 	/// In each fixed step: gravity, forces and drag change the velocity, then the body moves axis by
 	/// axis and stops where its colliders meet others; on a collider below it rests and slides to a
-	/// stop unless it has wheels. A body held by a joint moves with its parent.
+	/// stop unless it has wheels, and sleeps once still there until a force or velocity wakes it.
+	/// A body held by a joint moves with its parent.
 	/// </summary>
 	public class Rigidbody : Component
 	{
@@ -310,6 +341,7 @@ namespace UnityEngine
 		public Vector3 centerOfMass;
 		public RigidbodyConstraints constraints;
 		Vector3 force;
+		bool sleeping;
 
 		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
 		{
@@ -351,10 +383,6 @@ namespace UnityEngine
 
 		void FixedUpdate()
 		{
-			Physics.nRb++; Physics.swRb.Start(); try { FU(); } finally { Physics.swRb.Stop(); }
-		}
-		void FU()
-		{
 			float dt = Time.fixedDeltaTime;
 			Joint joint = GetComponent<Joint>();
 			if (isKinematic || (joint != null && !joint.broken))
@@ -362,6 +390,7 @@ namespace UnityEngine
 				force = Vector3.zero;
 				return;
 			}
+			if (sleeping && velocity.sqrMagnitude == 0f && force.sqrMagnitude == 0f) return;
 			if (useGravity) velocity += Physics.gravity * dt;
 			velocity += force / mass * dt;
 			force = Vector3.zero;
@@ -372,16 +401,17 @@ namespace UnityEngine
 
 			Bounds b = Box();
 			Vector3 move = velocity * dt;
-			Collider hit;
-			float y = Physics.Sweep(b, 1, move.y, transform, out hit);
-			bool resting = hit != null && move.y < 0f;
-			if (hit != null) velocity.y = 0f;
+			List<Bounds> near = Physics.Near(b, move, transform);
+			bool hit;
+			float y = Physics.Sweep(b, 1, move.y, near, out hit);
+			bool resting = hit && move.y < 0f;
+			if (hit) velocity.y = 0f;
 			b.center += new Vector3(0f, y, 0f);
-			float x = Physics.Sweep(b, 0, move.x, transform, out hit);
-			if (hit != null) velocity.x = 0f;
+			float x = Physics.Sweep(b, 0, move.x, near, out hit);
+			if (hit) velocity.x = 0f;
 			b.center += new Vector3(x, 0f, 0f);
-			float z = Physics.Sweep(b, 2, move.z, transform, out hit);
-			if (hit != null) velocity.z = 0f;
+			float z = Physics.Sweep(b, 2, move.z, near, out hit);
+			if (hit) velocity.z = 0f;
 			transform.position += new Vector3(x, y, z);
 
 			if (resting && GetComponentInChildren<WheelCollider>() == null)
@@ -392,6 +422,7 @@ namespace UnityEngine
 				flat = speed > 0f ? flat * (MathF.Max(0f, speed - 0.6f * Physics.gravity.magnitude * dt) / speed) : flat;
 				velocity = new Vector3(flat.x, velocity.y, flat.z);
 			}
+			sleeping = resting && velocity.sqrMagnitude < 1e-6f;
 		}
 	}
 
@@ -444,7 +475,7 @@ namespace UnityEngine
 		WheelHit ground;
 		bool onGround;
 
-		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * radius * MaxScale())); } }
+		public override Bounds bounds { get { return Sphere(center, radius); } }
 
 		public void ConfigureVehicleSubsteps(float speedThreshold, int stepsBelowThreshold, int stepsAboveThreshold)
 		{
@@ -467,7 +498,7 @@ namespace UnityEngine
 			Rigidbody rb = attachedRigidbody;
 			if (!enabled || rb == null || rb.isKinematic) return;
 			float dt = Time.fixedDeltaTime;
-			float r = radius * MaxScale();
+			float r = bounds.extents.y;
 			Vector3 up = rb.transform.up;
 			Vector3 heading = Quaternion.AngleAxis(steerAngle, up) * rb.transform.forward;
 			Vector3 side = Vector3.Cross(up, rb.transform.forward);
