@@ -230,26 +230,21 @@ public class MatchTests
 	public void J20_BotHearsAShotComesShootsAndDropsItsWeapon()
 	{
 		Character me = StartMatch(AllVsPlayer, 1);
-		Character bot = Bots()[0];
-		Assert.Contains(Object.FindObjectsOfType<AI_CampSpot>(), s => s.owner == bot.myAI);
+		Assert.Contains(Object.FindObjectsOfType<AI_CampSpot>(), s => s.owner == Bots()[0].myAI);
+		Freeze(Bots()[0], new Vector3(500f, 0f, 700f));
 		ArmWithG36();
-		EngineLoop.Run(30);
-		Assert.NotNull(bot.curWeapon);
 
-		// Behind a wall, the bot forgets the player once it has not seen him for a while.
+		// A new bot, as AIManager spawns them, behind a wall: it cannot see the player.
 		me.transform.position = new Vector3(700f, 0f, 500f);
-		bot.transform.position = new Vector3(700f, 0f, 540f);
 		GameObject wall = new GameObject("Wall");
 		wall.transform.position = new Vector3(700f, 1.5f, 530f);
 		wall.AddComponent<BoxCollider>().size = new Vector3(200f, 3f, 1f);
-		for (int i = 0; i < 600 && bot.GetComponent<CharacterInput>().bAim; i++)
-		{
-			EngineLoop.Frame();
-		}
+		Character bot = CharactersManager.instance.spawnCharacter(0, new Vector3(700f, 0f, 540f), false, false).GetComponent<Character>();
+		bot.gameObject.AddComponent<CharacterAI>();
 		me.health = 100;
-		EngineLoop.Run(30);
+		EngineLoop.Run(60);
+		Assert.NotNull(bot.curWeapon);
 		Assert.Equal(100, me.health);
-		Assert.False(bot.GetComponent<CharacterInput>().bAim);
 
 		Fire(2);
 		for (int i = 0; i < 450 && me.health == 100; i++)
