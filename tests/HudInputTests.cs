@@ -97,9 +97,9 @@ public class HudInputTests
 		Assert.True(Moved(() => Exec("touch 200 290 down"), 30).y > 3f);
 		Exec("touch 200 290 up");
 		float yaw = pc.getCamYaw();
-		Exec("touch 900 400 down");
-		Exec("touch 930 400 move");
-		Exec("touch 930 400 up");
+		Exec("touch 700 450 down");
+		Exec("touch 730 450 move");
+		Exec("touch 730 450 up");
 		Assert.Equal(yaw + 60f, pc.getCamYaw(), 2);
 
 		Assert.Equal("100%", Hud("Stamina"));
@@ -246,9 +246,9 @@ public class HudInputTests
 			}
 			else
 			{
-				Exec("touch 900 300 down");
-				Exec("touch 940 300 move");
-				Exec("touch 940 300 up");
+				Exec("touch 700 450 down");
+				Exec("touch 740 450 move");
+				Exec("touch 740 450 up");
 			}
 			Assert.Equal(yaw + 80f, pc.getCamYaw(), 2);
 		}

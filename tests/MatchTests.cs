@@ -256,6 +256,8 @@ public class MatchTests
 
 		ItemType held = bot.curWeapon.itemType;
 		bot.applyDamage_offline(me, 500, ItemType.WP_G36);
+		EngineLoop.Run(2);
+		Assert.Null(bot.curWeapon);
 		Assert.Contains(ItemPickup.netItems, p => p.itemType == held);
 	}
 
