@@ -118,7 +118,7 @@ namespace GameHost
 
 		static GameObject Ui(GameObject go, float x, float y, float width, float height)
 		{
-			Ui(go.GetComponent<RectTransform>() ?? go.AddComponent<RectTransform>(), x, y, width, height);
+			Ui(go.transform, x, y, width, height);
 			return go;
 		}
 

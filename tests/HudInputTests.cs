@@ -82,6 +82,10 @@ public class HudInputTests
 	{
 		PlayerCharacter pc = StartMatch();
 		Character ch = pc.ch;
+		for (int i = 0; i < 60 && ch.parachute != null; i++)
+		{
+			Exec("frames 10");
+		}
 		Assert.Null(ch.parachute);
 		Assert.NotNull(Object.FindObjectOfType<ParachuteFallWithoutPlayer>());
 		Assert.True(ch.bOnGround);

@@ -4,8 +4,7 @@ namespace UnityEngine.AI
 	public struct NavMeshHit
 	{
 		public Vector3 position;
-		public float distance;
-		public bool hit;
+		internal bool hit;
 	}
 
 	public class NavMeshPath
@@ -39,7 +38,6 @@ namespace UnityEngine.AI
 				{
 					best = d;
 					hit.position = p;
-					hit.distance = d;
 					hit.hit = true;
 				}
 			}

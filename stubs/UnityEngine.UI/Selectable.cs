@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(RectTransform))]
 	public class Selectable : UIBehaviour
 	{
-		public bool interactable = true;
 	}
 
 	public class Button : Selectable

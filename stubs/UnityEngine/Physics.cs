@@ -4,10 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64 }
+	public enum RigidbodyConstraints { None = 0, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64 }
 
 	public struct RaycastHit
 	{
@@ -15,7 +13,6 @@ namespace UnityEngine
 		public Vector3 point;
 		public Vector3 normal;
 		public float distance;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public struct LayerMask
@@ -58,7 +55,7 @@ namespace UnityEngine
 		public bool isTrigger;
 		public abstract Bounds bounds { get; }
 
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		internal Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
 		internal Bounds WorldBox(Vector3 localCenter, Vector3 localSize)
 		{
@@ -83,13 +80,6 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 		public override Bounds bounds { get { return WorldBox(center, size); } }
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-		public override Bounds bounds { get { return Sphere(center, radius); } }
 	}
 
 	/// <summary>
@@ -148,7 +138,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+		internal static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		internal static int solidFrame = -1;
 		static List<Collider> solid = new List<Collider>();
@@ -334,7 +324,6 @@ namespace UnityEngine
 		public float mass = 1f;
 		public float drag;
 		public float angularDrag = 0.05f;
-		public bool useGravity = true;
 		public bool isKinematic;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
@@ -343,22 +332,14 @@ namespace UnityEngine
 		Vector3 force;
 		bool sleeping;
 
-		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
+		public void AddForce(Vector3 f)
 		{
-			if (mode == ForceMode.Force) force += f;
-			else if (mode == ForceMode.Acceleration) force += f * mass;
-			else if (mode == ForceMode.Impulse) velocity += f / mass;
-			else velocity += f;
+			force += f;
 		}
 
 		public void AddForceAtPosition(Vector3 f, Vector3 position)
 		{
 			AddForce(f);
-		}
-
-		public bool IsSleeping()
-		{
-			return velocity.sqrMagnitude < 0.0001f;
 		}
 
 		internal Bounds Box()
@@ -391,13 +372,10 @@ namespace UnityEngine
 				return;
 			}
 			if (sleeping && velocity.sqrMagnitude == 0f && force.sqrMagnitude == 0f) return;
-			if (useGravity) velocity += Physics.gravity * dt;
+			velocity += Physics.gravity * dt;
 			velocity += force / mass * dt;
 			force = Vector3.zero;
 			velocity *= 1f / (1f + MathF.Max(0f, drag) * dt);
-			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0f;
-			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0f;
-			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0f;
 
 			Bounds b = Box();
 			Vector3 move = velocity * dt;
@@ -444,9 +422,6 @@ namespace UnityEngine
 
 	public struct WheelHit
 	{
-		public Collider collider;
-		public Vector3 point;
-		public Vector3 normal;
 		public float forwardSlip;
 		public float sidewaysSlip;
 	}
@@ -472,7 +447,6 @@ namespace UnityEngine
 		public float brakeTorque;
 		public float steerAngle;
 		public float rpm { get; private set; }
-		WheelHit ground;
 		bool onGround;
 
 		public override Bounds bounds { get { return Sphere(center, radius); } }
@@ -483,7 +457,7 @@ namespace UnityEngine
 
 		public bool GetGroundHit(out WheelHit hit)
 		{
-			hit = ground;
+			hit = new WheelHit();
 			return onGround;
 		}
 
@@ -507,11 +481,7 @@ namespace UnityEngine
 
 			RaycastHit hit;
 			onGround = Physics.Cast(new Ray(transform.TransformPoint(center), -up), r + suspensionDistance + 0.05f, ~0, rb.transform, out hit);
-			ground = new WheelHit();
 			if (!onGround) return;
-			ground.collider = hit.collider;
-			ground.point = hit.point;
-			ground.normal = hit.normal;
 
 			int wheels = rb.GetComponentsInChildren<WheelCollider>().Length;
 			Vector3 v = rb.velocity;
@@ -533,23 +503,21 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Holds its own Rigidbody to its parent's body (connectedBody); when that body's speed changes
+	/// Holds its own Rigidbody to its parent's body; when that body's speed changes
 	/// so fast that holding this body's mass takes more than breakForce, the joint breaks:
 	/// OnJointBreak(force) goes out and the joint is destroyed.
 	/// </summary>
 	[RequireComponent(typeof(Rigidbody))]
 	public class Joint : Component
 	{
-		public Rigidbody connectedBody;
 		public float breakForce = float.PositiveInfinity;
-		public float breakTorque = float.PositiveInfinity;
 		Vector3 lastVelocity;
 		bool started;
 		internal bool broken;
 
 		void FixedUpdate()
 		{
-			Rigidbody other = connectedBody != null ? connectedBody : transform.parent != null ? transform.parent.GetComponentInParent<Rigidbody>() : null;
+			Rigidbody other = transform.parent != null ? transform.parent.GetComponentInParent<Rigidbody>() : null;
 			if (other == null || broken) return;
 			Rigidbody own = GetComponent<Rigidbody>();
 			float f = (own != null ? own.mass : 1f) * (other.velocity - lastVelocity).magnitude / Time.fixedDeltaTime;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Point, Bilinear }
 
 	public enum TextureWrapMode { Repeat, Clamp }
 
@@ -204,13 +204,6 @@ namespace UnityEngine
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && x < width && y >= 0 && y < height) pixels[y * width + x] = color;
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			x = System.Math.Clamp(x, 0, width - 1);
-			y = System.Math.Clamp(y, 0, height - 1);
-			return pixels[y * width + x];
 		}
 
 		public void Apply()
