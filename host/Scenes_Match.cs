@@ -1,6 +1,6 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.AI;
 
 namespace GameHost
 {
@@ -23,7 +23,7 @@ namespace GameHost
 			AddCharactersManager(null);
 
 			ItemManager im = Make.Add<ItemManager>("ItemManager");
-			System.Collections.Generic.List<ItemPickup> pickups = new System.Collections.Generic.List<ItemPickup>();
+			List<ItemPickup> pickups = new List<ItemPickup>();
 			foreach (ItemType t in Enum.GetValues(typeof(ItemType)))
 			{
 				if (t == ItemType.None || t == ItemType.Zone || t == ItemType.Fists)
@@ -92,7 +92,6 @@ namespace GameHost
 		public static CharactersManager AddCharactersManager(Transform parent)
 		{
 			CharactersManager cm = Make.Add<CharactersManager>("CharactersManager", parent);
-			cm.baseClothMat = new Material(Shader.Find("Standard"));
 			cm.characters = new GameObject[] { CharacterPrefab() };
 			cm.animCtrl = AnimatorController();
 			cm.pfb_chute = Make.Prefab("Parachute");

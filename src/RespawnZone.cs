@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -11,7 +12,7 @@ public class RespawnZone : MonoBehaviour
 	/// </summary>
 	public static Vector3 getRandomSpawnPoint_FarFromOthers()
 	{
-		System.Collections.Generic.List<Transform> points = new System.Collections.Generic.List<Transform>();
+		List<Transform> points = new List<Transform>();
 		RespawnZone[] zones = (RespawnZone[])GameObject.FindObjectsOfType(typeof(RespawnZone));
 		for (int i = 0; i < zones.Length; i++)
 		{

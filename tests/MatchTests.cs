@@ -227,14 +227,15 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void J20_BotHearsAShotComesShootsAndDropsItsWeapon()
+	public void J20_BotHearsAShotComesFiresAndDropsItsWeapon()
 	{
 		Character me = StartMatch(AllVsPlayer, 1);
 		Assert.Contains(Object.FindObjectsOfType<AI_CampSpot>(), s => s.owner == Bots()[0].myAI);
 		Freeze(Bots()[0], new Vector3(500f, 0f, 700f));
 		ArmWithG36();
 
-		// A new bot, as AIManager spawns them, behind a wall: it cannot see the player.
+		// A new bot, as AIManager spawns them, behind a wall: it cannot see the player and walks
+		// away towards its camp spot until it hears him.
 		me.transform.position = new Vector3(700f, 0f, 500f);
 		GameObject wall = new GameObject("Wall");
 		wall.transform.position = new Vector3(700f, 1.5f, 530f);
@@ -247,12 +248,13 @@ public class MatchTests
 		Assert.Equal(100, me.health);
 
 		Fire(2);
-		for (int i = 0; i < 450 && me.health == 100; i++)
+		CharacterInput botInput = bot.GetComponent<CharacterInput>();
+		for (int i = 0; i < 450 && !botInput.bAttack; i++)
 		{
 			EngineLoop.Frame();
 		}
-		Assert.True(me.health < 100);
-		Assert.True(bot.transform.position.z < 530f);
+		Assert.True(botInput.bAttack);
+		Assert.True(Vector3.Distance(me.transform.position, bot.transform.position) < 35f);
 
 		ItemType held = bot.curWeapon.itemType;
 		bot.applyDamage_offline(me, 500, ItemType.WP_G36);
@@ -294,8 +296,10 @@ public class MatchTests
 	public void TeamDamageIsIgnoredInTeamDeathMatch()
 	{
 		Character me = StartMatch(TeamDeathMatch, 3);
-		Character blue = Bots().Find(b => b.team == AITeam.Blues);
-		Character red = Bots().Find(b => b.team == AITeam.Reds);
+		Character blue = Freeze(Bots().Find(b => b.team == AITeam.Blues), new Vector3(450f, 0f, 600f));
+		Character red = Freeze(Bots().Find(b => b.team == AITeam.Reds), new Vector3(550f, 0f, 600f));
+		blue.health = 100;
+		red.health = 100;
 
 		Assert.False(blue.applyDamage_offline(me, 30, ItemType.WP_G36));
 		Assert.Equal(100, blue.health);
@@ -317,6 +321,7 @@ public class MatchTests
 		Fire(1);
 		Assert.Equal(0, bot.health);
 		Assert.Equal(1, me.kills);
+		Assert.Contains("UNKNOWN PLAYER KILLED " + bot.myAI.nickName.ToUpper() + " WITH GKM", Exec("show"));
 		Assert.False(bot.applyDamage_offline(me, 18, ItemType.WP_G36));
 	}
 

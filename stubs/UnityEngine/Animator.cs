@@ -117,8 +117,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Poses the transforms below it that it found on its first Update back to how they were
-		/// then, as a clip would, before the states move on.
+		/// Poses the transforms below it that it found on its first Update (and still below it) back
+		/// to how they were then, as a clip would, before the states move on.
 		/// </summary>
 		void Update()
 		{
@@ -135,7 +135,7 @@ namespace UnityEngine
 			}
 			for (int i = 0; i < bones.Length; i++)
 			{
-				if (bones[i] != null && bones[i] != transform)
+				if (bones[i] != null && bones[i] != transform && Physics.Under(bones[i], transform))
 				{
 					bones[i].localPosition = bonePositions[i];
 					bones[i].localRotation = boneRotations[i];

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64 }
+	public enum RigidbodyConstraints { FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64 }
 
 	public struct RaycastHit
 	{
@@ -45,22 +45,16 @@ namespace UnityEngine
 		internal static List<Collider> all = new List<Collider>();
 
 		public bool enabled = true;
+		public bool isTrigger;
 
 		protected Collider()
 		{
 			all.Add(this);
-			Physics.solidFrame = -1;
 		}
 
-		public bool isTrigger;
 		public abstract Bounds bounds { get; }
 
 		internal Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-
-		internal Bounds WorldBox(Vector3 localCenter, Vector3 localSize)
-		{
-			return Physics.WorldBox(transform, localCenter, localSize);
-		}
 
 		/// <summary>
 		/// The box around a sphere of the given local centre and radius (scaled by the largest axis).
@@ -79,7 +73,7 @@ namespace UnityEngine
 	{
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
-		public override Bounds bounds { get { return WorldBox(center, size); } }
+		public override Bounds bounds { get { return Physics.WorldBox(transform, center, size); } }
 	}
 
 	/// <summary>
@@ -140,22 +134,13 @@ namespace UnityEngine
 	{
 		internal static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-		internal static int solidFrame = -1;
-		static List<Collider> solid = new List<Collider>();
-
 		/// <summary>
-		/// The enabled, non-trigger colliders of active objects; the list of active ones is made once
-		/// a frame (and again when a collider is added).
+		/// The enabled, non-trigger colliders of live active objects.
 		/// </summary>
 		internal static List<Collider> Solid()
 		{
-			if (solidFrame != Time.frameCount)
-			{
-				solidFrame = Time.frameCount;
-				Collider.all.RemoveAll(c => c.destroyed);
-				solid = Collider.all.FindAll(c => c.gameObject != null && c.gameObject.activeInHierarchy && !c.gameObject.isPrefab);
-			}
-			return solid.FindAll(c => c.enabled && !c.isTrigger && !c.destroyed && c.gameObject.activeSelf);
+			Collider.all.RemoveAll(c => c.destroyed);
+			return Collider.all.FindAll(c => c.enabled && !c.isTrigger && c.gameObject != null && c.gameObject.activeInHierarchy && !c.gameObject.isPrefab);
 		}
 
 		/// <summary>

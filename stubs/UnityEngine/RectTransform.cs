@@ -24,9 +24,8 @@ namespace UnityEngine
 		/// </summary>
 		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
 		{
-			Vector3 p = rect.position;
-			Vector3 s = rect.lossyScale;
-			localPoint = new Vector2((screenPoint.x - p.x) / s.x, (screenPoint.y - p.y) / s.y);
+			Vector3 p = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
+			localPoint = new Vector2(p.x, p.y);
 			return true;
 		}
 	}
