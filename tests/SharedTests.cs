@@ -19,9 +19,16 @@ public class SharedTests
 	static void ToPlay()
 	{
 		Exec("click UI_MainMenu DoAction play_offline");
+		// One bot, held still, so that it does not shoot the player down during the test.
+		Exec("set slider_opponents 0");
 		Exec("click Dialog_PlayPrefs Play");
 		Exec("frames 30");
 		Exec("click Dialog_FreeGun Response_No");
+		foreach (CharacterAI ai in Object.FindObjectsOfType<CharacterAI>())
+		{
+			ai.enabled = false;
+			ai.GetComponent<CharacterInput>().bAttack = false;
+		}
 	}
 
 	class SettingsRecorder : IListener_Settings

@@ -133,6 +133,11 @@ public class WindowsTests
 	public void UseOnABoxOpensTheTradeWindowAndItemsMoveBothWays()
 	{
 		Character me = StartMatch();
+		// The map's random items may lie nearer than the box and take the hint.
+		foreach (ItemPickup pickup in Object.FindObjectsOfType<ItemPickup>())
+		{
+			Object.Destroy(pickup.gameObject);
+		}
 		GameObject go = new GameObject("Box");
 		go.transform.position = me.transform.position + new Vector3(0f, 0.5f, 2f);
 		go.AddComponent<BoxCollider>();
