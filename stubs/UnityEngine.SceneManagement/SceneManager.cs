@@ -17,10 +17,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneManager.SceneData data) { this.data = data; }
 
 		public string name { get { return data == null ? null : data.name; } }
-
-		public bool isLoaded { get { return data != null && data.loaded; } }
-
-		public bool IsValid() { return data != null; }
 	}
 
 	public static class SceneManager
@@ -28,11 +24,10 @@ namespace UnityEngine.SceneManagement
 		internal class SceneData
 		{
 			public string name;
-			public bool loaded;
 		}
 
 		internal static SceneData building, active;
-		internal static readonly SceneData ddol = new SceneData { name = "DontDestroyOnLoad", loaded = true };
+		internal static readonly SceneData ddol = new SceneData { name = "DontDestroyOnLoad" };
 		static List<SceneData> loaded = new List<SceneData>();
 		static Dictionary<string, Action> builders = new Dictionary<string, Action>();
 		static List<Action> queue = new List<Action>();
@@ -45,8 +40,6 @@ namespace UnityEngine.SceneManagement
 
 		public static void RegisterBuilder(string sceneName, Action builder) { builders[sceneName] = builder; }
 
-		public static Scene GetActiveScene() { return new Scene(active); }
-
 		/// <summary>Queued: the load runs at the end of the frame.</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
 		{
@@ -54,13 +47,27 @@ namespace UnityEngine.SceneManagement
 		}
 
 		/// <summary>At once: the scene's objects are destroyed during the call.</summary>
-		public static bool UnloadScene(string sceneName) { return Unload(sceneName); }
+		public static bool UnloadScene(string name)
+		{
+			SceneData data = loaded.Find(s => s.name == name);
+			if (data != null)
+			{
+				foreach (GameObject go in EngineLoop.objects.ToArray())
+				{
+					if (go.sceneData == data && go.transform.parentT == null)
+					{
+						EngineLoop.DestroyNow(go);
+					}
+				}
+				Unloaded(data);
+			}
+			return data != null;
+		}
 
 		public static AsyncOperation UnloadSceneAsync(string sceneName)
 		{
-			AsyncOperation op = new AsyncOperation();
-			queue.Add(() => { Unload(sceneName); op.isDone = true; });
-			return op;
+			queue.Add(() => UnloadScene(sceneName));
+			return new AsyncOperation();
 		}
 
 		internal static void RunQueued()
@@ -120,7 +127,6 @@ namespace UnityEngine.SceneManagement
 			{
 				building = null;
 			}
-			data.loaded = true;
 			EngineLoop.RunDeferred();
 			if (sceneLoaded != null)
 			{
@@ -128,26 +134,8 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		static bool Unload(string name)
-		{
-			SceneData data = loaded.Find(s => s.name == name);
-			if (data != null)
-			{
-				foreach (GameObject go in EngineLoop.objects.ToArray())
-				{
-					if (go.sceneData == data && go.transform.parentT == null)
-					{
-						EngineLoop.DestroyNow(go);
-					}
-				}
-				Unloaded(data);
-			}
-			return data != null;
-		}
-
 		static void Unloaded(SceneData data)
 		{
-			data.loaded = false;
 			loaded.Remove(data);
 			if (active == data)
 			{

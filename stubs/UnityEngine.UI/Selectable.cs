@@ -20,7 +20,7 @@ namespace UnityEngine.UI
 	}
 
 	/// <summary>
-	/// value stays within minValue..maxValue (rounded with wholeNumbers); a change calls onValueChanged.
+	/// value stays within minValue..maxValue; a change calls onValueChanged.
 	/// </summary>
 	public class Slider : Selectable
 	{
@@ -30,7 +30,6 @@ namespace UnityEngine.UI
 		public SliderEvent onValueChanged = new SliderEvent();
 		public float minValue;
 		public float maxValue = 1f;
-		public bool wholeNumbers;
 		float val;
 
 		public float value
@@ -39,7 +38,6 @@ namespace UnityEngine.UI
 			set
 			{
 				float v = Math.Clamp(value, minValue, maxValue);
-				if (wholeNumbers) v = MathF.Round(v);
 				if (v == val) return;
 				val = v;
 				onValueChanged.Invoke(v);

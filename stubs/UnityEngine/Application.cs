@@ -34,9 +34,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static int targetFrameRate { get; set; } = -1;
 
-		public static event LogCallback logMessageReceived;
-
-		/// <summary>The one callback of the older API, called beside logMessageReceived.</summary>
+		/// <summary>The one log callback.</summary>
 		public static void RegisterLogCallback(LogCallback handler) { registered = handler; }
 
 		/// <summary>Every awoken component hears OnApplicationQuit, then the host's loop ends.</summary>
@@ -53,10 +51,6 @@ namespace UnityEngine
 				if (registered != null)
 				{
 					registered(condition, stackTrace, type);
-				}
-				if (logMessageReceived != null)
-				{
-					logMessageReceived(condition, stackTrace, type);
 				}
 			}
 			catch (Exception e)
@@ -75,8 +69,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Application.Log(message + "", "", LogType.Log); }
 
-		public static void LogWarning(object message) { Application.Log(message + "", "", LogType.Warning); }
-
 		public static void LogError(object message) { Application.Log(message + "", Environment.StackTrace, LogType.Error); }
 
 		public static void LogException(Exception exception) { Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception); }
@@ -93,7 +85,6 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; internal set; }
 	}
 
 	public static class Resources
@@ -101,11 +92,11 @@ namespace UnityEngine
 		/// <summary>Every object, inactive ones and prefab assets too.</summary>
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object
 		{
-			return EngineLoop.objects.Where(go => !go.destroyed).SelectMany(go => go.components.Cast<Object>().Prepend(go)).OfType<T>().ToArray();
+			return EngineLoop.objects.SelectMany(go => go.components.Cast<Object>().Prepend(go)).OfType<T>().ToArray();
 		}
 
 		/// <summary>Nothing is loaded that could be unloaded.</summary>
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

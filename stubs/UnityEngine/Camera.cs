@@ -9,12 +9,10 @@ namespace UnityEngine
 		static List<Camera> enabledCameras = new List<Camera>();
 
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
+		public float near = 0.3f;
 		public float farClipPlane = 1000f;
 		public RenderTexture targetTexture;
 		public Rect pixelRect;
-
-		public float near { get { return nearClipPlane; } set { nearClipPlane = value; } }
 
 		/// <summary>
 		/// The first enabled camera tagged MainCamera.
@@ -25,7 +23,7 @@ namespace UnityEngine
 			{
 				foreach (Camera c in enabledCameras)
 				{
-					if (c != null && c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
+					if (c.CompareTag("MainCamera")) return c;
 				}
 				return null;
 			}
@@ -37,11 +35,6 @@ namespace UnityEngine
 		}
 
 		void OnDisable()
-		{
-			enabledCameras.Remove(this);
-		}
-
-		void OnDestroy()
 		{
 			enabledCameras.Remove(this);
 		}
@@ -64,7 +57,7 @@ namespace UnityEngine
 			float t = TanHalfFov();
 			Vector3 local = new Vector3((position.x * 2f - 1f) * t * Aspect(), (position.y * 2f - 1f) * t, 1f);
 			Vector3 dir = transform.rotation * local;
-			return new Ray(transform.position + dir * nearClipPlane, dir.normalized);
+			return new Ray(transform.position + dir * near, dir.normalized);
 		}
 
 		/// <summary>

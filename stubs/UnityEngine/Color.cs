@@ -1,4 +1,4 @@
-// Stand-in for the engine: Color, Color32, Rect, Ray, Bounds.
+// Stand-in for the engine: Color, Rect, Ray, Bounds.
 namespace UnityEngine
 {
 	public struct Color
@@ -17,20 +17,6 @@ namespace UnityEngine
 		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
 
 		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
-	}
-
-	public struct Color32
-	{
-		public byte r, g, b, a;
-
-		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32((byte)Mathf.Clamp(c.r * 255f + 0.5f, 0f, 255f), (byte)Mathf.Clamp(c.g * 255f + 0.5f, 0f, 255f), (byte)Mathf.Clamp(c.b * 255f + 0.5f, 0f, 255f), (byte)Mathf.Clamp(c.a * 255f + 0.5f, 0f, 255f));
-		}
 	}
 
 	public struct Rect

@@ -64,21 +64,17 @@ namespace UnityEngine
 		{
 			public MonoBehaviour target;
 			public string method;
-			public float due, repeat;
+			public float due;
 		}
 
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		public void Invoke(string methodName, float time)
 		{
-			EngineLoop.invokes.Add(new Invocation { target = this, method = methodName, due = Time.time + time, repeat = repeatRate });
+			EngineLoop.invokes.Add(new Invocation { target = this, method = methodName, due = Time.time + time });
 		}
 
 		public void CancelInvoke() { EngineLoop.invokes.RemoveAll(i => i.target == this); }
 
 		public void CancelInvoke(string methodName) { EngineLoop.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-
-		public bool IsInvoking(string methodName) { return EngineLoop.invokes.Exists(i => i.target == this && i.method == methodName); }
 
 		/// <summary>Runs the routine to its first yield now; the loop resumes it each frame.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -89,45 +85,9 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-			{
-				routine.done = true;
-			}
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in EngineLoop.coroutines)
-			{
-				if (co.owner == this)
-				{
-					co.done = true;
-				}
-			}
-		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction
 	{
 	}
 
@@ -148,29 +108,11 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
-		object wait;
-		float waitUntil;
 		int waitFrame;
 
-		internal bool Ready
-		{
-			get
-			{
-				if (Time.frameCount < waitFrame)
-				{
-					return false;
-				}
-				if (wait is WaitForSeconds)
-				{
-					return Time.time >= waitUntil;
-				}
-				Coroutine co = wait as Coroutine;
-				AsyncOperation op = wait as AsyncOperation;
-				return (co == null || co.done) && (op == null || op.isDone);
-			}
-		}
+		internal bool Ready { get { return Time.frameCount >= waitFrame; } }
 
-		/// <summary>Runs until the next yield: nested routines run inside, the rest is waited for.</summary>
+		/// <summary>Runs until the next yield: nested routines run inside, the rest waits a frame.</summary>
 		internal void Step()
 		{
 			while (!done)
@@ -195,14 +137,12 @@ namespace UnityEngine
 					done = true;
 					return;
 				}
-				wait = e.Current;
-				if (wait is IEnumerator)
+				if (e.Current is IEnumerator)
 				{
-					stack.Push((IEnumerator)wait);
+					stack.Push((IEnumerator)e.Current);
 					continue;
 				}
 				waitFrame = Time.frameCount + 1;
-				waitUntil = wait is WaitForSeconds ? Time.time + ((WaitForSeconds)wait).seconds : 0f;
 				return;
 			}
 		}

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static bool echoLog;
 
 		internal static List<GameObject> objects = new List<GameObject>();
-		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		internal static List<Object> destroyQueue = new List<Object>();
 		internal static List<MonoBehaviour.Invocation> invokes = new List<MonoBehaviour.Invocation>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<Component> toStart = new List<Component>();
@@ -58,13 +58,8 @@ namespace UnityEngine
 				{
 					invokes.Remove(i);
 				}
-				else if (i.due <= Time.time && invokes.Contains(i))
+				else if (i.due <= Time.time && invokes.Remove(i))
 				{
-					if (i.repeat < 0f)
-					{
-						invokes.Remove(i);
-					}
-					i.due += i.repeat;
 					Send(i.target, i.method, null);
 				}
 			}
@@ -82,13 +77,10 @@ namespace UnityEngine
 			coroutines.RemoveAll(co => co.done);
 			Broadcast("LateUpdate", true);
 			Broadcast("OnGUI", true);
-			foreach (KeyValuePair<Object, float> d in destroyQueue.ToArray())
+			foreach (Object d in destroyQueue.ToArray())
 			{
-				if (d.Value <= Time.time)
-				{
-					destroyQueue.Remove(d);
-					DestroyNow(d.Key);
-				}
+				destroyQueue.Remove(d);
+				DestroyNow(d);
 			}
 			SceneManager.RunQueued();
 			Input.NextFrame();
@@ -154,7 +146,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the method of that name (any access, base classes too) that takes no argument or the one given.</summary>
-		internal static bool Send(Component c, string name, object arg)
+		internal static void Send(Component c, string name, object arg)
 		{
 			MethodInfo m;
 			if (!methods.TryGetValue((c.GetType(), name, arg != null), out m))
@@ -174,7 +166,7 @@ namespace UnityEngine
 			}
 			if (m == null || c.destroyed)
 			{
-				return false;
+				return;
 			}
 			try
 			{
@@ -184,7 +176,6 @@ namespace UnityEngine
 			{
 				Debug.LogException(e.InnerException);
 			}
-			return true;
 		}
 
 		/// <summary>Brings the components of go and its children in line with their active state (deferred while a scene is built).</summary>

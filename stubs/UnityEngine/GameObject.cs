@@ -5,12 +5,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions
-	{
-		RequireReceiver,
-		DontRequireReceiver
-	}
-
 	public sealed class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
@@ -197,16 +191,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the method of that name (any access) on every component of this object.</summary>
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value)
 		{
-			bool found = false;
 			foreach (Component c in components.ToArray())
 			{
-				found |= EngineLoop.Send(c, methodName, value);
-			}
-			if (!found && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				EngineLoop.Send(c, methodName, value);
 			}
 		}
 
@@ -215,7 +204,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in EngineLoop.objects)
 			{
-				if (go.name == name && !go.destroyed && go.activeInHierarchy && !go.isPrefab)
+				if (go.name == name && go.activeInHierarchy && !go.isPrefab)
 				{
 					return go;
 				}

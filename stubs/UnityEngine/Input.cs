@@ -51,7 +51,6 @@ namespace UnityEngine
 	{
 		static HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static HashSet<KeyCode> down = new HashSet<KeyCode>();
-		static HashSet<KeyCode> up = new HashSet<KeyCode>();
 		static Dictionary<string, float> axes = new Dictionary<string, float>();
 		static Touch[] m_touches = new Touch[0];
 		static int resetFrame = -1;
@@ -66,13 +65,13 @@ namespace UnityEngine
 
 		public static void SetKey(KeyCode key, bool pressed)
 		{
-			if (pressed && held.Add(key))
+			if (!pressed)
+			{
+				held.Remove(key);
+			}
+			else if (held.Add(key))
 			{
 				down.Add(key);
-			}
-			else if (!pressed && held.Remove(key))
-			{
-				up.Add(key);
 			}
 		}
 
@@ -86,7 +85,6 @@ namespace UnityEngine
 		internal static void NextFrame()
 		{
 			down.Clear();
-			up.Clear();
 		}
 
 		internal static void Clear()
@@ -106,7 +104,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return Live && held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return Live && down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return Live && up.Contains(key); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 

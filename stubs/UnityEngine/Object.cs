@@ -26,14 +26,12 @@ namespace UnityEngine
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if (obj)
 			{
-				obj.doomed |= t <= 0f;
-				EngineLoop.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+				obj.doomed = true;
+				EngineLoop.destroyQueue.Add(obj);
 			}
 		}
 
@@ -50,11 +48,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, default(Vector3), default(Quaternion)); }
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, default(Vector3), default(Quaternion)); }
-
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, true, position, rotation); }
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, true, position, rotation); }
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
@@ -64,19 +58,13 @@ namespace UnityEngine
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
 
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
-
 		/// <summary>Live objects and components of active objects; the array's element type is the type asked for.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			ArrayList found = new ArrayList();
 			foreach (GameObject go in EngineLoop.objects.ToArray())
 			{
-				if (!go.destroyed && go.activeInHierarchy && !go.isPrefab)
+				if (go.activeInHierarchy && !go.isPrefab)
 				{
 					if (type.IsInstanceOfType(go))
 					{

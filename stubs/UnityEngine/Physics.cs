@@ -45,7 +45,6 @@ namespace UnityEngine
 		internal static List<Collider> all = new List<Collider>();
 
 		public bool enabled = true;
-		public bool isTrigger;
 
 		protected Collider()
 		{
@@ -55,18 +54,6 @@ namespace UnityEngine
 		public abstract Bounds bounds { get; }
 
 		internal Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-
-		/// <summary>
-		/// The box around a sphere of the given local centre and radius (scaled by the largest axis).
-		/// </summary>
-		internal Bounds Sphere(Vector3 localCenter, float localRadius)
-		{
-			Vector3 c, s;
-			Quaternion q;
-			Physics.World(transform, localCenter, out c, out q, out s);
-			float r = localRadius * MathF.Max(MathF.Abs(s.x), MathF.Max(MathF.Abs(s.y), MathF.Abs(s.z)));
-			return new Bounds(c, Vector3.one * (2f * r));
-		}
 	}
 
 	public class BoxCollider : Collider
@@ -135,12 +122,12 @@ namespace UnityEngine
 		internal static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		/// <summary>
-		/// The enabled, non-trigger colliders of live active objects.
+		/// The enabled colliders of live active objects.
 		/// </summary>
 		internal static List<Collider> Solid()
 		{
 			Collider.all.RemoveAll(c => c.destroyed);
-			return Collider.all.FindAll(c => c.enabled && !c.isTrigger && c.gameObject != null && c.gameObject.activeInHierarchy && !c.gameObject.isPrefab);
+			return Collider.all.FindAll(c => c.enabled && c.gameObject != null && c.gameObject.activeInHierarchy && !c.gameObject.isPrefab);
 		}
 
 		/// <summary>
@@ -185,6 +172,8 @@ namespace UnityEngine
 			return false;
 		}
 
+		static float Axis(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
+
 		internal static bool OverlapXZ(Bounds a, Bounds b)
 		{
 			return a.min.x < b.max.x && a.max.x > b.min.x && a.min.z < b.max.z && a.max.z > b.min.z;
@@ -219,10 +208,7 @@ namespace UnityEngine
 				bool miss = false;
 				for (int i = 0; i < 3 && !miss; i++)
 				{
-					float oi = i == 0 ? o.x : i == 1 ? o.y : o.z;
-					float di = i == 0 ? d.x : i == 1 ? d.y : d.z;
-					float lo = i == 0 ? b.min.x : i == 1 ? b.min.y : b.min.z;
-					float hi = i == 0 ? b.max.x : i == 1 ? b.max.y : b.max.z;
+					float oi = Axis(o, i), di = Axis(d, i), lo = Axis(b.min, i), hi = Axis(b.max, i);
 					if (MathF.Abs(di) < 1e-8f)
 					{
 						miss = oi < lo || oi > hi;
@@ -279,10 +265,7 @@ namespace UnityEngine
 					: axis == 1 ? OverlapXZ(b, cb)
 					: b.min.x < cb.max.x && b.max.x > cb.min.x && b.min.y < cb.max.y && b.max.y > cb.min.y;
 				if (!across) continue;
-				float lo = axis == 0 ? b.min.x : axis == 1 ? b.min.y : b.min.z;
-				float hi = axis == 0 ? b.max.x : axis == 1 ? b.max.y : b.max.z;
-				float clo = axis == 0 ? cb.min.x : axis == 1 ? cb.min.y : cb.min.z;
-				float chi = axis == 0 ? cb.max.x : axis == 1 ? cb.max.y : cb.max.z;
+				float lo = Axis(b.min, axis), hi = Axis(b.max, axis), clo = Axis(cb.min, axis), chi = Axis(cb.max, axis);
 				if (delta > 0f && hi <= clo + 0.001f && hi + delta > clo)
 				{
 					delta = MathF.Max(0f, clo - hi);
@@ -333,7 +316,7 @@ namespace UnityEngine
 			Bounds box = new Bounds(transform.position, Vector3.zero);
 			foreach (Collider c in GetComponentsInChildren<Collider>())
 			{
-				if (!c.enabled || c.isTrigger || c.attachedRigidbody != this) continue;
+				if (!c.enabled || c.attachedRigidbody != this) continue;
 				Bounds cb = c.bounds;
 				if (any)
 				{
@@ -350,7 +333,7 @@ namespace UnityEngine
 		void FixedUpdate()
 		{
 			float dt = Time.fixedDeltaTime;
-			Joint joint = GetComponent<Joint>();
+			HingeJoint joint = GetComponent<HingeJoint>();
 			if (isKinematic || (joint != null && !joint.broken))
 			{
 				force = Vector3.zero;
@@ -434,7 +417,20 @@ namespace UnityEngine
 		public float rpm { get; private set; }
 		bool onGround;
 
-		public override Bounds bounds { get { return Sphere(center, radius); } }
+		/// <summary>
+		/// The box around the wheel's sphere (its radius scaled by the largest axis).
+		/// </summary>
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 c, s;
+				Quaternion q;
+				Physics.World(transform, center, out c, out q, out s);
+				float r = radius * MathF.Max(MathF.Abs(s.x), MathF.Max(MathF.Abs(s.y), MathF.Abs(s.z)));
+				return new Bounds(c, Vector3.one * (2f * r));
+			}
+		}
 
 		public void ConfigureVehicleSubsteps(float speedThreshold, int stepsBelowThreshold, int stepsAboveThreshold)
 		{
@@ -493,7 +489,7 @@ namespace UnityEngine
 	/// OnJointBreak(force) goes out and the joint is destroyed.
 	/// </summary>
 	[RequireComponent(typeof(Rigidbody))]
-	public class Joint : Component
+	public class HingeJoint : Component
 	{
 		public float breakForce = float.PositiveInfinity;
 		Vector3 lastVelocity;
@@ -514,12 +510,8 @@ namespace UnityEngine
 				broken = true;
 				if (own != null) own.velocity = other.velocity;
 				Destroy(this);
-				gameObject.SendMessage("OnJointBreak", f, SendMessageOptions.DontRequireReceiver);
+				gameObject.SendMessage("OnJointBreak", f);
 			}
 		}
-	}
-
-	public class HingeJoint : Joint
-	{
 	}
 }
