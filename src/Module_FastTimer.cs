@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using UnityEngine;
-
 namespace QUAVABEX
 {
 	public interface IFastTimerListener
@@ -8,33 +5,34 @@ namespace QUAVABEX
 		void OnFastTimer(int id);
 	}
 
+	/// <summary>
+	/// A TimerManager timer that calls its listener's OnFastTimer(id).
+	/// </summary>
 	public class FastTimer
 	{
-		public IFastTimerListener listener;
-
-		public int id;
-
-		public bool repeat;
-
-		public float intervalSecs;
+		public GameTimer timer;
 
 		/// <summary>
 		/// Seconds left until the listener is told.
 		/// </summary>
-		public float left;
+		public float left
+		{
+			get
+			{
+				return timer.left;
+			}
+		}
 	}
 
 	/// <summary>
-	/// Timers that tell their listener OnFastTimer(id) once their time has passed, counted in
-	/// scaled time every frame; a repeating timer starts again.
+	/// Timers that tell their listener OnFastTimer(id) once their time has passed; TimerManager
+	/// counts them.
 	/// </summary>
 	public class Module_FastTimer : ISystem
 	{
 		public static SystemGroup __group = SystemGroup.Engine;
 
 		public static Module_FastTimer Singleton;
-
-		List<FastTimer> timers = new List<FastTimer>();
 
 		public override void Load()
 		{
@@ -51,41 +49,8 @@ namespace QUAVABEX
 		public FastTimer CreateTimer(IFastTimerListener listener, int id, bool repeat, float secs)
 		{
 			FastTimer timer = new FastTimer();
-			timer.listener = listener;
-			timer.id = id;
-			timer.repeat = repeat;
-			timer.intervalSecs = secs;
-			timer.left = secs;
-
-			timers.Add(timer);
+			timer.timer = TimerManager.singleton.CreateTimer(listener, "OnFastTimer", repeat, secs, id);
 			return timer;
-		}
-
-		/// <summary>
-		/// Walks backwards, so removing a fired timer skips none; timers a listener adds start
-		/// counting next frame.
-		/// </summary>
-		public override void OnUpdate()
-		{
-			for (int i = timers.Count - 1; i >= 0; i--)
-			{
-				FastTimer timer = timers[i];
-
-				timer.left -= Time.deltaTime;
-				if (timer.left <= 0)
-				{
-					if (timer.repeat)
-					{
-						timer.left = timer.intervalSecs;
-					}
-					else
-					{
-						timers.RemoveAt(i);
-					}
-
-					timer.listener.OnFastTimer(timer.id);
-				}
-			}
 		}
 	}
 }

@@ -13,7 +13,6 @@ public class UI_Trade : MonoBehaviour
 	public GameObject prefab_itemBox;
 
 	[HideInInspector]public IUITrader trader;
-	[HideInInspector]public TradeMode tradeMode;
 
 	private List<UI_ItemBox> traderItemBoxes = new List<UI_ItemBox>();
 	private List<UI_ItemBox> inventoryItemBoxes = new List<UI_ItemBox>();
@@ -35,7 +34,6 @@ public class UI_Trade : MonoBehaviour
 	public void Show(IUITrader newTrader, TradeMode mode)
 	{
 		this.trader = newTrader;
-		this.tradeMode = mode;
 		this.window.SetActive(true);
 		this.UpdateTraderItems();
 		this.UpdateInventoryItems();
