@@ -20,7 +20,7 @@ namespace GameHost
 			cam.AddComponent<AutoCameraUpdater>();
 
 			AddWeaponManager();
-			AddCharactersManager(null);
+			AddCharactersManager();
 
 			ItemManager im = Make.Add<ItemManager>("ItemManager");
 			List<ItemPickup> pickups = new List<ItemPickup>();
@@ -89,13 +89,12 @@ namespace GameHost
 		/// The character manager with the character prefab (its named bones, animator and clothes),
 		/// the animator controller and the chute; the garage uses it too.
 		/// </summary>
-		public static CharactersManager AddCharactersManager(Transform parent)
+		static void AddCharactersManager()
 		{
-			CharactersManager cm = Make.Add<CharactersManager>("CharactersManager", parent);
+			CharactersManager cm = Make.Add<CharactersManager>("CharactersManager");
 			cm.characters = new GameObject[] { CharacterPrefab() };
 			cm.animCtrl = AnimatorController();
 			cm.pfb_chute = Make.Prefab("Parachute");
-			return cm;
 		}
 
 		/// <summary>

@@ -91,11 +91,7 @@ namespace GameHost
 			Dialog_PlayPrefs prefs = Make.Add<Dialog_PlayPrefs>("Dialog_PlayPrefs", root);
 			prefs.sliderOpponents = Make.Add<Slider>("slider_opponents", prefs.transform);
 			prefs.sliderOpponents.onValueChanged.AddListener(prefs.UpdateOpponents);
-			prefs.dropdownGamemode = Make.Add<Dropdown>("dropdown_gamemode", prefs.transform);
-			foreach (string mode in new string[] { "DeathMatch", "AllVsPlayer", "TeamDeathMatch" })
-			{
-				prefs.dropdownGamemode.options.Add(new Dropdown.OptionData(mode));
-			}
+			prefs.dropdownGamemode = Options("dropdown_gamemode", prefs.transform, "DeathMatch", "AllVsPlayer", "TeamDeathMatch");
 			prefs.txt_opponents = Make.Text("txt_opponents", prefs.transform);
 			Make.Button("btn_play", prefs.transform, "PLAY").onClick.AddListener(prefs.Play);
 			Make.Button("btn_closePrefs", prefs.transform, "CLOSE").onClick.AddListener(prefs.Hide);
@@ -117,7 +113,7 @@ namespace GameHost
 		/// </summary>
 		public static void Additive_Garage()
 		{
-			AddCharactersManager(null);
+			AddCharactersManager();
 			GarageController garage = Make.Add<GarageController>("GarageController");
 			garage.presentationChrSpawn = Make.Go("PresentationChrSpawn", garage.transform).transform;
 		}

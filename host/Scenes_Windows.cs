@@ -85,9 +85,7 @@ namespace GameHost
 		{
 			GameObject car = Make.Go("Car", parent);
 			car.transform.position = pos;
-			BoxCollider body = car.AddComponent<BoxCollider>();
-			body.center = new Vector3(0f, 0.8f, 0f);
-			body.size = new Vector3(1.8f, 1f, 4.2f);
+			Box(car, new Vector3(1.8f, 1f, 4.2f), new Vector3(0f, 0.8f, 0f));
 
 			Vehicle vehicle = car.AddComponent<Vehicle>();
 			vehicle.ped_frontseat = Make.Go("ped_frontseat", car.transform).transform;

@@ -1,7 +1,7 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static GameFixture;
 
 /// <summary>
 /// The match's input path (keys, touch controls, screen halves) and HUD through the host:
@@ -17,34 +17,11 @@ public class HudInputTests
 	/// </summary>
 	static PlayerCharacter StartMatch()
 	{
-		GameFixture.Boot();
-		Scene_Play.prefs_singleplayer_gamemode_id = 0;
-		Scene_Play.prefs_singleplayer_num_opponents = 2;
-		SceneManager.LoadScene("Play");
-		EngineLoop.Run(5);
-		Exec("click Dialog_FreeGun Response_No");
+		PlayOffline(0, 2);
 		EngineLoop.Run(40);
-		Place(Bot(0), new Vector3(40f, 0f, 40f));
-		Place(Bot(1), new Vector3(-40f, 0f, 40f));
+		Place(Bots()[0], new Vector3(40f, 0f, 40f));
+		Place(Bots()[1], new Vector3(-40f, 0f, 40f));
 		return PlayerCharacter.Singleton;
-	}
-
-	static string Exec(string line)
-	{
-		string r = GameHost.Game.Exec(line);
-		Assert.DoesNotContain("error:", r);
-		return r;
-	}
-
-	static void Press(string key)
-	{
-		Exec("key " + key + " down");
-		Exec("key " + key + " up");
-	}
-
-	static Character Bot(int i)
-	{
-		return Character.chars.FindAll(c => c.myAI != null)[i];
 	}
 
 	/// <summary>
@@ -52,11 +29,7 @@ public class HudInputTests
 	/// </summary>
 	static void Place(Character bot, Vector3 offset)
 	{
-		bot.myAI.enabled = false;
-		bot.GetComponent<CharacterInput>().bAttack = false;
-		bot.GetComponent<CharacterInput>().forwardMove = 0f;
-		bot.GetComponent<CharacterInput>().sideMove = 0f;
-		bot.transform.position = PlayerCharacter.Singleton.transform.position + offset;
+		Freeze(bot, PlayerCharacter.Singleton.transform.position + offset);
 	}
 
 	static string Hud(string name)
@@ -134,7 +107,7 @@ public class HudInputTests
 	{
 		PlayerCharacter pc = StartMatch();
 		Character ch = pc.ch;
-		Character bot = Bot(0);
+		Character bot = Bots()[0];
 		Assert.Equal("Fists", Hud("WeaponName"));
 		Assert.Equal("-", Hud("Ammo"));
 
@@ -189,7 +162,7 @@ public class HudInputTests
 		Exec("frames 40");
 		Assert.Null(ch.curWeapon);
 		Assert.Equal("Fists", Hud("WeaponName"));
-		Character other = Bot(1);
+		Character other = Bots()[1];
 		Place(other, pc.transform.forward * 1.2f);
 		hp = other.health;
 		Exec("pointer Touch_buttonShoot down");
@@ -275,7 +248,7 @@ public class HudInputTests
 		Assert.NotNull(GameObject.Find("JoystickPadLeft"));
 		Assert.NotNull(GameObject.Find("Touch_buttonShoot"));
 
-		pc.ch.applyDamage_offline(Bot(0), 100, ItemType.WP_G36);
+		pc.ch.applyDamage_offline(Bots()[0], 100, ItemType.WP_G36);
 		Exec("frames 2");
 		Exec("click PlayerSummary DoAction spectacor");
 		Press("I");

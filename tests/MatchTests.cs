@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static GameFixture;
 
 /// <summary>
 /// The offline match (scene "Play") through the host: start, pick-ups, consumables, airdrops,
@@ -19,12 +20,7 @@ public class MatchTests
 	/// </summary>
 	static Character StartMatch(int mode, int bots)
 	{
-		GameFixture.Boot();
-		Scene_Play.prefs_singleplayer_gamemode_id = mode;
-		Scene_Play.prefs_singleplayer_num_opponents = bots;
-		SceneManager.LoadScene("Play");
-		EngineLoop.Run(5);
-		Exec("click Dialog_FreeGun Response_No");
+		PlayOffline(mode, bots);
 		EngineLoop.Run(40);
 		foreach (ItemPickup p in ItemPickup.netItems.ToArray())
 		{
@@ -34,38 +30,6 @@ public class MatchTests
 		me.transform.position = new Vector3(500f, 0f, 500f);
 		EngineLoop.Run(2);
 		return me;
-	}
-
-	static string Exec(string line)
-	{
-		string r = GameHost.Game.Exec(line);
-		Assert.DoesNotContain("error:", r);
-		return r;
-	}
-
-	static void Press(string key)
-	{
-		Exec("key " + key + " down");
-		Exec("key " + key + " up");
-	}
-
-	static List<Character> Bots()
-	{
-		return Character.chars.FindAll(c => c.myAI != null);
-	}
-
-	/// <summary>
-	/// The bot stops thinking and stands at p.
-	/// </summary>
-	static Character Freeze(Character bot, Vector3 p)
-	{
-		bot.GetComponent<CharacterAI>().enabled = false;
-		CharacterInput ci = bot.GetComponent<CharacterInput>();
-		ci.forwardMove = 0f;
-		ci.sideMove = 0f;
-		ci.bAttack = false;
-		bot.transform.position = p;
-		return bot;
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 [Collection("Game")]
 public class VehicleTests
@@ -18,20 +19,20 @@ public class VehicleTests
 
 		Vector3 door = car.GetInteractionablePosition();
 		me.transform.position = new Vector3(door.x, 0f, door.z - 6f);
-		WindowsTests.X("key W down");
+		Exec("key W down");
 		for (int i = 0; i < 60 && System_Interaction.singleton.activeInteractable != (Interactionable)car; i++)
 		{
 			EngineLoop.Run(1);
 		}
-		WindowsTests.X("key W up");
-		Assert.Contains("TO GET IN", WindowsTests.X("show"));
-		WindowsTests.Press("Tab");
+		Exec("key W up");
+		Assert.Contains("TO GET IN", Exec("show"));
+		Press("Tab");
 		Assert.True(me.isInVehicle());
 		Assert.Equal(car.transform, me.transform.parent);
 
 		WheelCollider front = car.wheels[0].collider;
 		WheelCollider rear = car.wheels[2].collider;
-		WindowsTests.X("key W down");
+		Exec("key W down");
 		EngineLoop.Run(2);
 		Assert.Equal(2200f, rear.motorTorque);
 		Assert.Equal(0f, front.motorTorque);
@@ -42,26 +43,26 @@ public class VehicleTests
 		Assert.Equal(1100f, rear.motorTorque);
 		float z = car.transform.position.z;
 		EngineLoop.Run(3);
-		WindowsTests.X("key W up");
+		Exec("key W up");
 		Assert.True(car.transform.position.z > z);
 
 		Assert.True(Vector3.Distance(Camera.main.transform.position, car.transform.position) < 6f);
 
-		WindowsTests.X("key S down");
+		Exec("key S down");
 		EngineLoop.Run(3);
 		Assert.True(front.brakeTorque > 1600f);
-		WindowsTests.X("key S up");
-		WindowsTests.X("key Space down");
+		Exec("key S up");
+		Exec("key Space down");
 		EngineLoop.Run(3);
 		Assert.True(rear.brakeTorque > 1600f);
 		Assert.Equal(0f, front.brakeTorque);
-		WindowsTests.X("key Space up");
+		Exec("key Space up");
 
-		WindowsTests.X("key W down");
-		WindowsTests.X("key D down");
+		Exec("key W down");
+		Exec("key D down");
 		EngineLoop.Run(10);
 		Assert.True(front.steerAngle > 0f);
-		WindowsTests.X("key D up");
+		Exec("key D up");
 		Assert.InRange(car.transform.eulerAngles.y, 1f, 90f);
 
 		Transform bumper = car.transform.Find("bumper");
@@ -69,10 +70,10 @@ public class VehicleTests
 		wall.transform.position = car.transform.position + new Vector3(0f, 1f, 6f);
 		wall.AddComponent<BoxCollider>().size = new Vector3(100f, 2f, 1f);
 		EngineLoop.Run(60);
-		WindowsTests.X("key W up");
+		Exec("key W up");
 		Assert.Null(bumper.parent);
 
-		WindowsTests.Press("Alpha8");
+		Press("Alpha8");
 		Assert.False(me.isInVehicle());
 		Assert.Null(me.transform.parent);
 		Vector3 exit = car.GetNearVehiclePositionForSeat(0);
@@ -120,7 +121,7 @@ public class VehicleTests
 		EngineLoop.Run(1);
 		VehiclePhysics physics = car.GetComponent<VehiclePhysics>();
 		WheelCollider rear = car.GetComponent<Vehicle>().wheels[3].collider;
-		WindowsTests.X("key W down");
+		Exec("key W down");
 
 		float[] kmh = { 10f, 35f, 45f, 90f, 170f };
 		float[] torque = { 2200f, 2200f, 1100f, 2200f / 3f, 2200f / 5f };

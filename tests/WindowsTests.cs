@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static GameFixture;
 
 [Collection("Game")]
 public class WindowsTests
@@ -12,12 +12,7 @@ public class WindowsTests
 	/// </summary>
 	internal static Character StartMatch()
 	{
-		GameFixture.Boot();
-		Scene_Play.prefs_singleplayer_num_opponents = 1;
-		Scene_Play.prefs_singleplayer_gamemode_id = 0;
-		SceneManager.LoadScene("Play");
-		EngineLoop.Run(5);
-		X("click Dialog_FreeGun Response_No");
+		PlayOffline(0, 1);
 		EngineLoop.Run(30);
 		foreach (CharacterAI ai in Object.FindObjectsOfType<CharacterAI>())
 		{
@@ -28,19 +23,6 @@ public class WindowsTests
 		return PlayerCharacter.Singleton.ch;
 	}
 
-	internal static string X(string command)
-	{
-		string output = GameHost.Game.Exec(command);
-		Assert.DoesNotContain("error:", output);
-		return output;
-	}
-
-	internal static void Press(string key)
-	{
-		X("key " + key + " down");
-		X("key " + key + " up");
-	}
-
 	static UI_ItemBox Row(InventorySlot slot)
 	{
 		return Object.FindObjectsOfType<UI_ItemBox>().First(b => b.slot == slot);
@@ -48,8 +30,8 @@ public class WindowsTests
 
 	static void Act(InventorySlot slot, string action)
 	{
-		X("click " + Row(slot).name + " OnClick");
-		X("click ItemMenu_" + action + " OnClicked");
+		Exec("click " + Row(slot).name + " OnClick");
+		Exec("click ItemMenu_" + action + " OnClicked");
 	}
 
 	static System_Inventory Inv
@@ -102,7 +84,7 @@ public class WindowsTests
 		Assert.Equal(ItemType.Plank, a.type);
 		Assert.Equal(ItemType.Scrap, b.type);
 
-		X("click Inventory Hide");
+		Exec("click Inventory Hide");
 		Assert.False(System_UIItems.singleton.ui_inventory.isVisible);
 		Assert.False(System_HUD.singleton.uiHud.areHidablesHided);
 	}
@@ -116,14 +98,14 @@ public class WindowsTests
 		Assert.Equal(6, System_UIItems.singleton.ui_crafting.dropdown_recipes.options.Count);
 		Assert.Equal("Bust Helmet: 4 Scrap 2 Plank", System_UIItems.singleton.ui_crafting.dropdown_recipes.options[1].text);
 
-		X("set CraftRecipes 1");
-		X("click Crafting Craft");
-		Assert.Contains("Don't have required", X("show"));
+		Exec("set CraftRecipes 1");
+		Exec("click Crafting Craft");
+		Assert.Contains("Don't have required", Exec("show"));
 		Assert.Empty(Inv.slots);
 
 		Press("Z");
-		X("click Crafting Craft");
-		Assert.Contains("Successfully crafted", X("show"));
+		Exec("click Crafting Craft");
+		Assert.Contains("Successfully crafted", Exec("show"));
 		Assert.Equal(96, Inv.getItemCount(ItemType.Scrap));
 		Assert.Equal(98, Inv.getItemCount(ItemType.Plank));
 		Assert.Equal(ItemType.Helmet_Bust, Inv.getInventorySlotOfSlotType(SlotType.Head).type);
@@ -144,19 +126,19 @@ public class WindowsTests
 		BoxOfItems box = go.AddComponent<BoxOfItems>();
 		box.cameFromAirDrop = true;
 		EngineLoop.Run(2);
-		Assert.Contains("TO OPEN BOX", X("show"));
+		Assert.Contains("TO OPEN BOX", Exec("show"));
 
 		Press("Tab");
 		Assert.True(System_UIItems.singleton.ui_trade.isVisible);
 		InventorySlot gun = box.slots[0];
 		Assert.Equal(System_Items.singleton.GetItemInfo(gun.type).Name, GameObject.Find("TraderList0").GetComponent<UI_ItemBox>().txt_name.text);
 
-		X("click TraderList0 OnClick");
+		Exec("click TraderList0 OnClick");
 		Assert.Equal(4, box.slots.Count);
 		Assert.Equal(gun.count, Inv.getItemCount(gun.type));
 		Assert.Null(GameObject.Find("TraderList4"));
 
-		X("click TradeInventoryList0 OnClick");
+		Exec("click TradeInventoryList0 OnClick");
 		Assert.Empty(Inv.slots);
 		Assert.Equal(5, box.slots.Count);
 		Assert.Equal(gun.type, GameObject.Find("TraderList4").GetComponent<UI_ItemBox>().slot.type);
