@@ -204,7 +204,8 @@ namespace GameHost
 		/// <summary>
 		/// "click OBJECT": the object's Button.onClick. "click OBJECT METHOD [ARG]": what a button's
 		/// UnityEvent does, the named public method on the first component of the object that has
-		/// it, ARG converted to its parameter type.
+		/// it, ARG converted to its parameter type (text, a number, or an active object by name; no
+		/// enum, since no scene's button hands one in).
 		/// </summary>
 		static void Click(string name, string rest)
 		{
@@ -235,10 +236,6 @@ namespace GameHost
 			if (t == typeof(string))
 			{
 				return s;
-			}
-			if (t.IsEnum)
-			{
-				return Enum.Parse(t, s);
 			}
 			if (t == typeof(GameObject))
 			{

@@ -195,8 +195,9 @@ namespace GameHost
 				{
 					continue;
 				}
+				Rect r = rt.rect;
 				Vector3 p = rt.position;
-				if (Mathf.Abs(pos.x - p.x) > rt.sizeDelta.x / 2f || Mathf.Abs(pos.y - p.y) > rt.sizeDelta.y / 2f)
+				if (pos.x < p.x + r.x || pos.x > p.x + r.x + r.width || pos.y < p.y + r.y || pos.y > p.y + r.y + r.height)
 				{
 					continue;
 				}

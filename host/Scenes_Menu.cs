@@ -40,7 +40,9 @@ namespace GameHost
 			Content_JoinGame join = Make.Add<Content_JoinGame>("Content_JoinGame", root);
 			join.gameObject.SetActive(false);
 			join.prefab_ServerListItem = Make.Prefab("ServerItem");
-			join.prefab_ServerListItem.AddComponent<UI_ServerItem>().title = Make.Text("ServerItemTitle", join.prefab_ServerListItem.transform);
+			UI_ServerItem serverItem = join.prefab_ServerListItem.AddComponent<UI_ServerItem>();
+			serverItem.title = Make.Text("ServerItemTitle", join.prefab_ServerListItem.transform);
+			join.prefab_ServerListItem.AddComponent<Button>().onClick.AddListener(serverItem.OnClick);
 			join.serverListContent = Make.Go("ServerList", join.transform);
 			Make.Button("btn_refresh", join.transform, "REFRESH").onClick.AddListener(() => join.DoAction("refresh"));
 			Make.Button("btn_setPlayername", join.transform, "CHANGE NAME").onClick.AddListener(() => join.DoAction("set_playername"));
@@ -66,6 +68,7 @@ namespace GameHost
 			GameObject picker = Make.Go("ClothColorPicker", character.transform);
 			picker.AddComponent<RawImage>();
 			picker.GetComponent<RectTransform>().sizeDelta = new Vector2(160f, 160f);
+			picker.GetComponent<RectTransform>().pivot = new Vector2(0f, 1f);
 			picker.transform.position = new Vector3(100f, 300f, 0f);
 			ClothColorPicker colorPicker = picker.AddComponent<ClothColorPicker>();
 			colorPicker.content_characters = character;

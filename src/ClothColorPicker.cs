@@ -101,8 +101,8 @@ public class ClothColorPicker : MonoBehaviour
 		int texY = (int)(tex.height*pointY);
 
 		// Texture rows start at the bottom, so the row is flipped to match the layout used in
-		// Awake. At pointY 0 texRY becomes 16, which gives gridY 4 and an index past the palette.
-		int texRY = tex.height - texY;
+		// Awake.
+		int texRY = tex.height - 1 - texY;
 		int gridY = texRY / dsize;
 		int gridX = texX / dsize;
 

@@ -13,6 +13,11 @@ public class Scene_Play : MonoBehaviour
 
 	void Awake()
 	{
+		// The opponents chosen for single player; an online match starts with none.
+		if (!System_Main.IsSinglePlayer())
+		{
+			prefs_singleplayer_num_opponents = 0;
+		}
 		Core.Start(gameObject);
 		Core.LoadAllSystemsByGroup(SystemGroup.Engine);
 		Core.LoadSystem(typeof(System_LoadScreen));

@@ -110,12 +110,15 @@ public class MenuTests
 		CharacterClothVariation hoodie = Worn(clothes.shirts);
 		Assert.Equal("Hoodie", hoodie.name);
 
-		// The picker spans x 100..260, y 140..300 (top-left pivot); (110, 270) is the cell of id 3.
-		Exec("touch 110 270 down");
-		Exec("pointer ClothColorPicker down 110 270");
-		Exec("pointer ClothColorPicker up 110 270");
-		Exec("touch 110 270 up");
-		Assert.Equal(System_Main.ClothColorIdToColor(3), hoodie.GetComponent<Renderer>().material.color);
+		// The picker spans x 100..260, y 140..300 (top-left pivot), 40 px a cell; palette id 15 is
+		// the bottom-left cell, id 0 the top-right.
+		for (int id = 0; id < 16; id++)
+		{
+			int x = 100 + 40 * (3 - id % 4) + 20, y = 300 - 40 * (id / 4) - 20;
+			Exec("touch " + x + " " + y + " down");
+			Exec("touch " + x + " " + y + " up");
+			Assert.Equal(System_Main.ClothColorIdToColor(id), hoodie.GetComponent<Renderer>().material.color);
+		}
 
 		Exec("click Content_Character DoAction take_off_cloth");
 		Assert.Null(Worn(clothes.shirts));
@@ -198,15 +201,17 @@ public class MenuTests
 		Assert.Contains("ServerItemTitle: 1 Alpha 3 10", shown);
 		Assert.Contains("ServerItemTitle: 2 Full House 4 4", shown);
 
-		UI_ServerItem alpha = System.Array.Find(Object.FindObjectsOfType<UI_ServerItem>(), s => s.serverInfo.id == 1);
-		alpha.OnClick();
-		Assert.NotNull(GameObject.Find("ConnectingWindow"));
-		Exec("frames 1");
+		// After an offline match against 4 bots, the server's match has none.
+		Scene_Play.prefs_singleplayer_num_opponents = 4;
+		Assert.Equal("", Exec("click ServerItem(Clone)"));
+		Exec("frames 40");
 
 		Assert.Equal(NetGameState.Playing, NetGame.state);
 		Assert.NotNull(Object.FindObjectOfType<Scene_Play>());
 		Assert.Equal("FirstIsland", Scene_Play.requestedMapName);
 		Assert.Equal(4, GameServer.ListServers()[0].players);
+		Assert.Empty(GameFixture.Bots());
+		Assert.True(PlayerCharacter.Singleton.ch.bLocalPlayer);
 
 		NetGame.Singleton.OnDoorStartedOpening(5);
 		Exec("frames 1");

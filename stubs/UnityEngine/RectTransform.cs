@@ -2,11 +2,13 @@
 namespace UnityEngine
 {
 	/// <summary>
-	/// A transform with a size; anchoredPosition is the local x, y and rect is centred on it.
+	/// A transform with a size; anchoredPosition is the local x, y, the pivot's place in the rect
+	/// (0..1 from the bottom-left corner; the centre unless set).
 	/// </summary>
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta = new Vector2(100f, 100f);
+		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
 		public Vector2 anchoredPosition
 		{
@@ -14,7 +16,7 @@ namespace UnityEngine
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
 
-		public Rect rect { get { return new Rect(-sizeDelta.x * 0.5f, -sizeDelta.y * 0.5f, sizeDelta.x, sizeDelta.y); } }
+		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
 	}
 
 	public static class RectTransformUtility
