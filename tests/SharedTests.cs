@@ -117,18 +117,14 @@ public class SharedTests
 		UI_PauseMenu pause = System_PauseMenu.singleton.ui_pauseMenu;
 		UI_Inventory inventory = System_UIItems.singleton.ui_inventory;
 
-		Exec("key Escape down");
-		Exec("key Escape up");
+		GameFixture.Press("Escape");
 		Assert.True(pause.isVisible);
-		Exec("key I down");
-		Exec("key I up");
+		GameFixture.Press("I");
 		Assert.False(inventory.isVisible);
 
-		Exec("key Escape down");
-		Exec("key Escape up");
+		GameFixture.Press("Escape");
 		Assert.False(pause.isVisible);
-		Exec("key I down");
-		Exec("key I up");
+		GameFixture.Press("I");
 		Assert.True(inventory.isVisible);
 	}
 
