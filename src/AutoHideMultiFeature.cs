@@ -7,9 +7,8 @@ public class AutoHideMultiFeature : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Shown only in single-player with the flag set; clearing the flag always hides the
-        // object.
-        if (System_Main.IsSinglePlayer() && bSingleplayerOnly)
+        // Shown in single-player, and in every mode when the flag is cleared.
+        if (System_Main.IsSinglePlayer() || !bSingleplayerOnly)
         {
             gameObject.SetActive(true);
         }

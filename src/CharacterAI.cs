@@ -250,6 +250,11 @@ public class CharacterAI : MonoBehaviour
 		ch.immediatelyRemoveNextOrCurWeapon();
 	}
 	
+	void OnDestroy()
+	{
+		Destroy(target_dummy);
+	}
+	
 	void Update()
 	{
 		// Skips AI while the game is paused or nearly paused.
@@ -455,7 +460,7 @@ public class CharacterAI : MonoBehaviour
 				float enemyYaw = Mathf.Atan2(d2.x, d2.z) * Mathf.Rad2Deg;
 				float enemyPitch = Mathf.Acos(d2.y) * Mathf.Rad2Deg;
 				
-				float dYaw = enemyYaw - myYaw;
+				float dYaw = Mathf.DeltaAngle(myYaw, enemyYaw);
 				float dPitch = enemyPitch - myPitch;
 	
 				// At 180 degrees per second and 60 frames per second, each axis turns at most 3
@@ -563,9 +568,8 @@ public class CharacterAI : MonoBehaviour
 		}
 		else
 		{
-			// Grows only by one frame's time per look interval, not by the 0.5s that actually
-			// passed.
-			timeSinceSeenEnemy += Time.deltaTime;
+			// Grows by the look interval that passed since the previous look.
+			timeSinceSeenEnemy += LOOK_REFRESH_INTERVAL;
 		}
 	}
 	

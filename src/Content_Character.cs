@@ -122,12 +122,13 @@ public class Content_Character : IContent
 
 					if(System_SimplyData.GetInt("cloth_shirt") == selectedClothItem.clothId)
 					{
-						int clothColorId = System_SimplyData.GetInt("cloth_shirt_colorId");
-						cclothes.setShirtColor(System_Main.ClothColorIdToColor(clothColorId));	
+						selectedClothColorId = System_SimplyData.GetInt("cloth_shirt_colorId");
+						cclothes.setShirtColor(System_Main.ClothColorIdToColor(selectedClothColorId));	
 					}
 					else 
 					{
-						cclothes.setShirtColor(System_Main.ClothColorIdToColor(Random.Range(0, System_Main.clothColorId.Length)));	
+						selectedClothColorId = Random.Range(0, System_Main.clothColorId.Length);
+						cclothes.setShirtColor(System_Main.ClothColorIdToColor(selectedClothColorId));	
 					}
 				}
 
@@ -138,12 +139,13 @@ public class Content_Character : IContent
 					
 					if(System_SimplyData.GetInt("cloth_shoes") == selectedClothItem.clothId)
 					{
-						int clothColorId = System_SimplyData.GetInt("cloth_shoes_colorId");
-						cclothes.setShoesColor(System_Main.ClothColorIdToColor(clothColorId));	
+						selectedClothColorId = System_SimplyData.GetInt("cloth_shoes_colorId");
+						cclothes.setShoesColor(System_Main.ClothColorIdToColor(selectedClothColorId));	
 					}
 					else
 					{
-						cclothes.setShoesColor(System_Main.ClothColorIdToColor(Random.Range(0, System_Main.clothColorId.Length))) ;	
+						selectedClothColorId = Random.Range(0, System_Main.clothColorId.Length);
+						cclothes.setShoesColor(System_Main.ClothColorIdToColor(selectedClothColorId)) ;	
 					}
 				}
 
@@ -154,12 +156,13 @@ public class Content_Character : IContent
 					
 					if(System_SimplyData.GetInt("cloth_legs") == selectedClothItem.clothId)
 					{
-						int clothColorId = System_SimplyData.GetInt("cloth_legs_colorId");
-						cclothes.setLegsColor(System_Main.ClothColorIdToColor(clothColorId));	
+						selectedClothColorId = System_SimplyData.GetInt("cloth_legs_colorId");
+						cclothes.setLegsColor(System_Main.ClothColorIdToColor(selectedClothColorId));	
 					}
 					else
 					{
-						cclothes.setLegsColor( System_Main.ClothColorIdToColor(Random.Range(0, System_Main.clothColorId.Length))) ;	
+						selectedClothColorId = Random.Range(0, System_Main.clothColorId.Length);
+						cclothes.setLegsColor( System_Main.ClothColorIdToColor(selectedClothColorId)) ;	
 					}
 
 				}

@@ -437,9 +437,18 @@ public class PlayerCharacter : MonoBehaviour
 			Core.DebugLog("onActiveItemChange: item " + activeItemType + " has no sccritped weapon?");
 		}
 
-		// Nothing to do when the requested weapon is already the current one.
+		// Nothing to do when the requested weapon is already the current one, unless a switch away
+		// is pending: then bare hands drop it, and a held weapon is raised again below.
 		if (wpId == ch.getCurWeaponID())
-			return;
+		{
+			if (ch.nextWeapon == null)
+				return;
+			if (wpId == -1)
+			{
+				ch.immediatelyRemoveNextOrCurWeapon();
+				return;
+			}
+		}
 
 		if (ch.nextWeapon == null)
 		{

@@ -116,6 +116,8 @@ public class InputAction
     {
         downCount = 0;
         value = 0f;
+        foreach (InputBind bind in binds)
+            bind.value = 0f;
     }
 
     public void SetActive(bool state)

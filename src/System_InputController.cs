@@ -155,12 +155,12 @@ public class System_InputController : ISystem, IActionInputListener, IListener_S
         }
         if (actionInputType == TypeActionInput.Hold)
         {
-            // A sprint hold only counts while the vertical move value is zero or forward; moving
-            // backward turns sprint off each frame.
+            // A sprint hold only counts while the vertical move value is zero or forward and no GUI
+            // blocks input; otherwise sprint is turned off each frame.
             if (actionName.CompareTo("Sprint") == 0)
             {
                 // Ignore holding sprint while moving backward
-                if (actionMoveY.value < 0) PlayerCharacter.Singleton.inp.bSprint = false;
+                if (actionMoveY.value < 0 || isAnyGUIBlockingInput()) PlayerCharacter.Singleton.inp.bSprint = false;
                 else PlayerCharacter.Singleton.inp.bSprint = true;
 
             }
@@ -400,16 +400,16 @@ public class System_InputController : ISystem, IActionInputListener, IListener_S
         System_InputAction.singleton.AddBind(actionUse, "touch_button", "Touch_buttonUse", InputType.CustomInput, 1f);
     }
 	/// <summary>
-	/// True when any menu or dialog that should take the cursor is visible. Only the first check
-	/// guards System_UIItems against null; the later checks read each singleton directly.
+	/// True when any menu or dialog that should take the cursor is visible. The item windows are
+	/// checked only while System_UIItems is loaded; the later checks read each singleton directly.
 	/// </summary>
 	internal bool isAnyGUIBlockingInput()
 	{
 		if(System_UIItems.singleton != null && System_UIItems.singleton.ui_inventory.isVisible)
 			return true;
-		if(System_UIItems.singleton.ui_crafting.isVisible)
+		if(System_UIItems.singleton != null && System_UIItems.singleton.ui_crafting.isVisible)
 			return true;
-		if(System_UIItems.singleton.ui_trade.isVisible)
+		if(System_UIItems.singleton != null && System_UIItems.singleton.ui_trade.isVisible)
 			return true;
 		if(System_PauseMenu.singleton.ui_pauseMenu.isVisible)
 			return true;

@@ -986,7 +986,8 @@ public class System_Inventory : ISystem
 		if(!itemInfo.isNonStackable)
 		{
 			// Stacks one unit at a time; whatever overflows maxStack is added by a recursive call
-			// that may create further slots, and that call's result is ignored.
+			// that may create further slots. If that fails, this new slot is taken back and
+			// nothing is added.
 			for(int i = cnt; i > 0; )
 			{
 				if(slot.count + 1 <= itemInfo.maxStack)
@@ -996,7 +997,11 @@ public class System_Inventory : ISystem
 				}
 				else
 				{
-					addItem(t, i, false, false);
+					if(!addItem(t, i, false, false))
+					{
+						deleteIventorySlot(slot);
+						return false;
+					}
 					break;
 				}
 			}
@@ -1010,9 +1015,9 @@ public class System_Inventory : ISystem
 
 		onInventoryModified();
 
-		// doNotShowNotif and doNotTryAutoEquip are not read here; equipping is always tried with
-		// notifications hidden.
-		equipInventorySlot(slot, true);
+		// doNotShowNotif is not read here; equipping is tried with notifications hidden.
+		if(!doNotTryAutoEquip)
+			equipInventorySlot(slot, true);
 
 		return true;
 	}

@@ -18,8 +18,10 @@ public class TouchButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 		// && binds tighter than ||, so on Android pressure is read even without pressure support.
 		if (Input.touchPressureSupported && Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 		{
-			// Indexes the touches array by pointer id, which assumes ids line up with touch order.
-			pressure = Input.touches[downEventData.pointerId].pressure;
+			// The touch is the one whose finger id is the pointer id.
+			foreach (Touch touch in Input.touches)
+				if (touch.fingerId == downEventData.pointerId)
+					pressure = touch.pressure;
 		}
 		System_InputAction.UpdateCustomInput(keyInputCode, pressure);
 	}

@@ -55,17 +55,17 @@ public class UI_HUD :MonoBehaviour, IListener_Character, IListener_Settings
 
     public void onTestInput1(string str)
     {
-        testInput1 = float.Parse(str);
+        float.TryParse(str, out testInput1);
     }
 
     public void onTestInput2(string str)
     {
-        testInput2 = float.Parse(str);
+        float.TryParse(str, out testInput2);
     }
 
     public void onTestInput3(string str)
     {
-        testInput3 = float.Parse(str);
+        float.TryParse(str, out testInput3);
     }
 
     public void OnLocalPlayerBecameSpectator()

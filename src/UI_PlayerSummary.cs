@@ -36,6 +36,7 @@ public class UI_PlayerSummary : MonoBehaviour
 		this.txt_kills.text = kills.ToString();
 		this.txt_rank.text = rank.ToString() + "/" + maxRank.ToString();
 		this.txt_title.text = title;
+		this.txt_subtitle.text = subtitle;
 		this.window.SetActive(true);
 		System_Main.ShowAd("video", null, true);
 	}

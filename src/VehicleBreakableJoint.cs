@@ -5,8 +5,9 @@ public class VehicleBreakableJoint : MonoBehaviour {
     private Transform originalParent;
     
     /// <summary>
-    /// The collider is disabled on start, and the joint gets a finite break force only after one
-    /// second, so parts do not snap off while the vehicle settles at spawn.
+    /// The collider is disabled on start, and after one second it is enabled again and the joint
+    /// gets a finite break force, so parts do not collide or snap off while the vehicle settles at
+    /// spawn.
     /// </summary>
     void Start()
     {
@@ -19,6 +20,7 @@ public class VehicleBreakableJoint : MonoBehaviour {
     {
         HingeJoint joint = GetComponent<HingeJoint>();
         joint.breakForce = 1500f;
+        GetComponent<Collider>().enabled = true;
     }
     
     void Update()

@@ -37,7 +37,7 @@ public class VirtualDebugConsole : MonoBehaviour
 	void HandleLog(string logString, string stackTrace, LogType type)
 	{
 		if (type == LogType.Log) {
-			var prefab = (Instantiate(prefab_virtualDebug) as GameObject).GetComponent<VirtualDebugConsoleItem>();
+			var prefab = (Instantiate(prefab_virtualDebug2) as GameObject).GetComponent<VirtualDebugConsoleItem>();
 			
 			prefab.gameObject.SetActive(true);
 			prefab.txt.text = logString;
@@ -139,6 +139,11 @@ public class VirtualDebugConsole : MonoBehaviour
 		// Hide both panels before hooking the callback so the first message opens from a known
 		// state.
 		Application.RegisterLogCallback(HandleLog);
+	}
+
+	void OnDestroy()
+	{
+		Application.RegisterLogCallback(null);
 	}
 
 

@@ -61,10 +61,10 @@ public class Water_Manager : MonoBehaviour, IListener_Settings
 			activeWater.SetActive (false);
 
 		// Quality 0 selects the pro water and 1 the simple one; any other value keeps the previous
-		// choice.
+		// choice, or takes the simple one when there is none.
 		if (qualWat == 0)
 			activeWater = water_pro;
-		else if (qualWat == 1)
+		else if (qualWat == 1 || activeWater == null)
 			activeWater = water_simply;
 
 		activeWater.SetActive (true);

@@ -126,6 +126,11 @@ public class HudInputTests
 		Press("Q");
 		Exec("frames 40");
 		Assert.Equal("G36", ch.getWeaponName());
+		// Choosing the held weapon again while a switch is pending keeps it.
+		Press("E");
+		Press("Q");
+		Exec("frames 40");
+		Assert.Equal("G36", ch.getWeaponName());
 
 		// The bot stands on the crosshair's ray, 6 m ahead.
 		Place(bot, new Vector3(Camera.main.transform.position.x - pc.transform.position.x, 0f, 6f));
@@ -162,6 +167,11 @@ public class HudInputTests
 		Exec("frames 40");
 		Assert.Null(ch.curWeapon);
 		Assert.Equal("Fists", Hud("WeaponName"));
+		Press("E");
+		Press("Q");
+		Exec("frames 40");
+		Assert.Null(ch.curWeapon);
+		Assert.Equal(CharWeaponState.NoWeapon, ch.wpState);
 		Character other = Bots()[1];
 		Place(other, pc.transform.forward * 1.2f);
 		hp = other.health;

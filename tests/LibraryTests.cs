@@ -102,7 +102,7 @@ public class LibraryTests
 		any.AddComponent<AutoHideMultiFeature>().bSingleplayerOnly = false;
 		Frames(1);
 		Assert.True(single.activeSelf);
-		Assert.False(any.activeSelf);
+		Assert.True(any.activeSelf);
 		try
 		{
 			NetGame.state = NetGameState.Playing;

@@ -220,6 +220,11 @@ public class MatchTests
 		Assert.True(botInput.bAttack);
 		Assert.True(Vector3.Distance(me.transform.position, bot.transform.position) < 35f);
 
+		// Out of its sight, behind it, the player is no longer aimed at after the next look.
+		me.transform.position = bot.transform.position - bot.transform.forward * 10f;
+		EngineLoop.Run(20);
+		Assert.False(botInput.bAim);
+
 		ItemType held = bot.curWeapon.itemType;
 		bot.applyDamage_offline(me, 500, ItemType.WP_G36);
 		EngineLoop.Run(2);

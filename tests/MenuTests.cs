@@ -111,10 +111,10 @@ public class MenuTests
 		Assert.Equal("Hoodie", hoodie.name);
 
 		// The picker spans x 100..260, y 140..300 (top-left pivot), 40 px a cell; palette id 15 is
-		// the bottom-left cell, id 0 the top-right.
+		// the bottom-left cell, id 0 the top-right. Each cell is touched on its top pixel row.
 		for (int id = 0; id < 16; id++)
 		{
-			int x = 100 + 40 * (3 - id % 4) + 20, y = 300 - 40 * (id / 4) - 20;
+			int x = 100 + 40 * (3 - id % 4) + 20, y = 300 - 40 * (id / 4) - 2;
 			Exec("touch " + x + " " + y + " down");
 			Exec("touch " + x + " " + y + " up");
 			Assert.Equal(System_Main.ClothColorIdToColor(id), hoodie.GetComponent<Renderer>().material.color);
@@ -141,6 +141,29 @@ public class MenuTests
 		Assert.Contains("Notification: VIDEO NOT AVAILABLE RIGHT NOW, TRY AGAIN LATER!", Exec("show"));
 		Assert.Equal(before, System_SimplyData.GetInt("cloth_shirt"));
 		Assert.Equal(0, PlayerPrefs.GetInt("full_ver"));
+	}
+
+	[Fact]
+	public void PutOnWithTheFullVersionSavesTheItemInTheColourItShows()
+	{
+		Boot();
+		BillingStore.paidAnswer = true;
+		Exec("click UI_MainMenu UnlockFullVer");
+		BillingStore.paidAnswer = false;
+		System_SimplyData.SetInt("cloth_shirt", 1);
+		System_SimplyData.SetInt("cloth_shirt_colorId", 5);
+		Exec("click btn_character");
+		Content_Character content = Find<Content_Character>("Content_Character");
+		content.OnClothItemSelected(ClothRow("SHIRTS"));
+		content.OnClothItemSelected(ClothRow("T-SHIRT"));
+		Exec("touch 120 280 down");
+		Exec("touch 120 280 up");
+
+		// The worn hoodie shows its saved colour, not the one just picked for the T-shirt.
+		content.OnClothItemSelected(ClothRow("HOODIE"));
+		Exec("click Content_Character DoAction put_on");
+		Assert.Equal(1, System_SimplyData.GetInt("cloth_shirt"));
+		Assert.Equal(5, System_SimplyData.GetInt("cloth_shirt_colorId"));
 	}
 
 	[Fact]
@@ -269,5 +292,15 @@ public class MenuTests
 
 		Assert.True(EngineLoop.quitRequested);
 		Assert.Equal(0, Core.GetLoadedSystemsCount());
+
+		// The console is gone with its scene, and a later log line reaches no handler of it.
+		Exec("frames 1");
+		Assert.Null(Object.FindObjectOfType<VirtualDebugConsole>());
+		TextWriter stderr = System.Console.Error;
+		StringWriter heard = new StringWriter();
+		System.Console.SetError(heard);
+		Debug.Log("a line after the console is gone");
+		System.Console.SetError(stderr);
+		Assert.Equal("", heard.ToString());
 	}
 }

@@ -143,6 +143,9 @@ public class SharedTests
 
 		ToPlay();
 		Exec("frames 100");
+		console = Object.FindObjectOfType<VirtualDebugConsole>();
+		Debug.Log("play line");
+		Assert.Equal("play line", console.content2.GetChild(console.content2.childCount - 1).GetComponent<VirtualDebugConsoleItem>().txt.text);
 		Assert.Contains("LMB - fire", DebugText.Singleton.txt.text);
 		Exec("pointer TouchArea down");
 		Exec("touch 300 300 down");

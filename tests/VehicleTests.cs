@@ -72,6 +72,8 @@ public class VehicleTests
 		EngineLoop.Run(60);
 		Exec("key W up");
 		Assert.Null(bumper.parent);
+		// The broken-off bumper collides again since the car settled.
+		Assert.True(bumper.GetComponent<Collider>().enabled);
 
 		Press("Alpha8");
 		Assert.False(me.isInVehicle());

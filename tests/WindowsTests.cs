@@ -169,6 +169,12 @@ public class WindowsTests
 		Assert.False(water.water_simply.activeSelf);
 		cam = Camera.main.transform.position;
 		Assert.Equal(new Vector3(cam.x, 8f, cam.z), water.water_pro.transform.position);
+
+		// A saved quality that is neither 0 nor 1 gives the simple water when the match starts.
+		System_Settings.singleton.SetInt("water_quality", 2);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Play");
+		EngineLoop.Run(5);
+		Assert.True(System_Water.singleton.waterManager.water_simply.activeSelf);
 	}
 
 	[Fact]
@@ -204,10 +210,14 @@ public class WindowsTests
 		Inv.addItem(ItemType.Scrap, 10);
 		Assert.Equal(new[] { 20, 20, 15, 10 }, Inv.slots.Select(s => s.count).ToArray());
 
-		for (int i = 4; i < 64; i++)
+		for (int i = 4; i < 63; i++)
 		{
 			Assert.True(Inv.addItem(ItemType.Plank, 20));
 		}
+		// 45 more Scrap need three new slots and one is free: nothing is added.
+		Assert.False(Inv.addItem(ItemType.Scrap, 45));
+		Assert.Equal(65, Inv.getItemCount(ItemType.Scrap));
+		Assert.True(Inv.addItem(ItemType.Plank, 20));
 		Assert.Equal(64, Inv.getInventorySlotCountWithSlotType(SlotType.Backpack));
 		Assert.False(Inv.addItem(ItemType.Vest1));
 		Assert.True(Inv.addItem(ItemType.Scrap, 5));

@@ -213,7 +213,7 @@ namespace UnityEngine
 		/// <summary>t wrapped into 0..length.</summary>
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
 
-		static float DeltaAngle(float current, float target)
+		public static float DeltaAngle(float current, float target)
 		{
 			float d = Repeat(target - current, 360f);
 			return d > 180f ? d - 360f : d;
